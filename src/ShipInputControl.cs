@@ -9,7 +9,7 @@ public class ShipInputControl : MonoBehaviour {
 
 	private bool IsControllable()
 	{
-		if (uLink.NetworkView.Get(this).isMine && ShipStatusController.instance.hitPoints > 0 && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.Base && !NetworkChatManager.instance.chatActive)
+		if (uLink.NetworkView.Get(this).isMine && ShipStatusController.instance.hitPoints > 0 && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.None && !NetworkChatManager.instance.chatActive)
 		{
 			return true;
 		}

@@ -1,7 +1,8 @@
 using UnityEngine;
 using NUnit.Framework;
+using WelteVia;
 
-[TestFixture]
+[TestFixture(new float[] { 0.0f, 1.0f })]
 public class DistributionCurve 
 {
 	private float[] values;
@@ -89,7 +90,7 @@ public class ShipMovementController : MonoBehaviour
 
 	private bool IsControllable()
 	{
-		if (uLink.NetworkView.Get(this).isMine && ShipStatusController.instance.hitPoints > 0 && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.Base  && !NetworkChatManager.instance.chatActive)
+		if (uLink.NetworkView.Get(this).isMine && ShipStatusController.instance.hitPoints > 0 && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.None  && !NetworkChatManager.instance.chatActive)
 		{
 			return true;
 		}

@@ -82,7 +82,7 @@ public class ShipWeaponsController : MonoBehaviour
 
     private bool IsControllable()
     {
-        if (networkView.isMine && ShipStatusController.instance.hitPoints > 0.0f && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.game && !NetworkChatManager.instance.chatActive)
+        if (networkView.isMine && ShipStatusController.instance.hitPoints > 0.0f && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.None && !NetworkChatManager.instance.chatActive)
             return true;
         else
             return false;

@@ -30,7 +30,7 @@ namespace WelteVia
         }
             
         public static object BitStreamDeserializer(BitStream stream, params object[] args) {
-            PlayerListEntry val = new WelteVia.PlayerListEntry();
+            PlayerListEntry val = new PlayerListEntry();
             // The type handles passed to ReadObject must match the types written by WriteObject in
             // the same order.
             val.player = (uLink.NetworkPlayer)stream.ReadObject(typeof(uLink.NetworkPlayer).TypeHandle, new object[0]);

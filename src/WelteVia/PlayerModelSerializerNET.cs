@@ -36,8 +36,6 @@ namespace WelteVia
             // Items
             SerializerNET.WriteUnknowns2Safe(stream, val.items);
             SerializerNET.WriteUnknownsSafe (stream, val.itemBoxes);
-            // Bays are written with WriteUnknownsSafe but read back with ReadObjectsSafe, so the
-            // two formats must stay compatible.
             SerializerNET.WriteUnknownsSafe (stream, val.bays);
             // Values
             stream.WriteInt32(val.values.Count);
@@ -94,7 +92,7 @@ namespace WelteVia
             // version 2 streams.
             val.items       = SerializerNET.ReadUnknowns2Safe <StackItemModel>(stream);
             val.itemBoxes   = SerializerNET.ReadUnknownsSafe  <BoxItemModel  >(stream);
-            val.bays        = SerializerNET.ReadObjectsSafe   <BayModel      >(stream);
+            val.bays        = SerializerNET.ReadUnknownsSafe  <BayModel      >(stream);
             return val;
         }
         
