@@ -283,6 +283,7 @@ public class NetworkPlayersManager : MonoBehaviour
 		SetActiveBay(playerModel.bays[0]);
 
 		//loops through items
+		inventroy.Clear();
 		foreach (StackItemModel item in playerModel.items)
 		{
 			if (item != null)

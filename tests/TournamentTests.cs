@@ -1,0 +1,76 @@
+using NUnit.Framework;
+using UnityEngine;
+
+/// <summary>
+/// Issue 6: the Tournaments button's list, a tournament's page and its queue.
+/// </summary>
+[TestFixture]
+public class TournamentTests
+{
+	[SetUp]
+	public void SetUp()
+	{
+		Scene.Fresh();
+		AccountTests.SignedIn();
+		Engine.Command("click Tournaments");
+	}
+
+	static MenuStateController.MenuState State
+	{
+		get { return MenuStateController.instance.currentMenuState; }
+	}
+
+	[Test]
+	public void TheListShowsTheLobbysTournaments()
+	{
+		Assert.AreEqual(MenuStateController.MenuState.AvailableTournements, State);
+		StringAssert.Contains("[button] Spring Cup", Engine.ScreenText);
+		StringAssert.Contains("[button] Wasp Trophy", Engine.ScreenText);
+	}
+
+	[Test]
+	public void APageShowsTheChosenTournament()
+	{
+		Engine.Command("click Wasp Trophy");
+		Assert.AreEqual(MenuStateController.MenuState.TournementPage, State);
+		string screen = Engine.ScreenText;
+		StringAssert.Contains("[label] Wasp Trophy", screen);
+		StringAssert.Contains("[label] Wasp drones only.", screen);
+		StringAssert.Contains("[label] 2025-05-01", screen);
+		StringAssert.Contains("[label] 2025-05-31", screen);
+		StringAssert.Contains("[label] KillWinRatio", screen);
+		StringAssert.Contains("[label] 10", screen);
+		StringAssert.Contains("[label] 5", screen);
+		StringAssert.DoesNotContain("Spring Cup", screen);
+	}
+
+	[Test]
+	public void JoinQueuesForTheTournamentAndLeavingReturns()
+	{
+		Engine.Command("click Spring Cup");
+		Engine.Command("click Join");
+		Assert.AreEqual(MenuStateController.MenuState.Queue, State);
+		Assert.AreEqual("Spring Cup", GameObject.Find("Menu").GetComponent<QueueObject>().queueFor);
+		StringAssert.Contains("[label] Waiting for a match: Spring Cup", Engine.ScreenText);
+
+		// With no other players the lobby makes no match: the queue waits.
+		Engine.Command("wait 5");
+		Assert.AreEqual(MenuStateController.MenuState.Queue, State);
+
+		Engine.Command("click Leave Queue");
+		Assert.AreEqual(MenuStateController.MenuState.TournementPage, State);
+		StringAssert.Contains("[label] Spring Cup", Engine.ScreenText);
+		Assert.IsNull(GameObject.Find("Menu").GetComponent<QueueObject>());
+	}
+
+	[Test]
+	public void BackReturnsFromThePageAndTheList()
+	{
+		Engine.Command("click Spring Cup");
+		Engine.Command("click Back");
+		Assert.AreEqual(MenuStateController.MenuState.AvailableTournements, State);
+		StringAssert.Contains("[button] Wasp Trophy", Engine.ScreenText);
+		Engine.Command("click Back");
+		Assert.AreEqual(MenuStateController.MenuState.MainMenu, State);
+	}
+}
