@@ -74,13 +74,12 @@ public class MenuStateController : MonoBehaviour
         //Start with the login menu
         ChangeState(MenuState.LoginScreen);
         // Defaults here must match the ones the settings screens read, or a first run shows
-        // different values than are applied. Sensitivities here default to 2 or 3, while
-        // ControlsMenu falls back to 3 for all.
+        // different values than are applied.
         masterVolume = PlayerPrefs.GetFloat("SoundVolume", 1);
         musicVolume = PlayerPrefs.GetFloat("MusicVolume", 1);
         effectVolume = PlayerPrefs.GetFloat("EffectVolume", 1);
-        strafeSensitivity = PlayerPrefs.GetFloat("StrafeSensitivity", 2);
-        throttleSensitivity = PlayerPrefs.GetFloat("ThrottleSensitivity", 2);
+        strafeSensitivity = PlayerPrefs.GetFloat("StrafeSensitivity", 3);
+        throttleSensitivity = PlayerPrefs.GetFloat("ThrottleSensitivity", 3);
         yawSensitivity = PlayerPrefs.GetFloat("YawSensitivity", 3);
         rollSensitivity = PlayerPrefs.GetFloat("RollSensitivity", 3);
         pitchSensitivity = PlayerPrefs.GetFloat("PitchSensitivity", 3);
