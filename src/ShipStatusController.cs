@@ -109,7 +109,7 @@ public class ShipStatusController : MonoBehaviour
 
     private bool IsControllable()
     {
-        if (networkView.isMine && instance.hitPoints > 0.0f && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.game && !NetworkChatManager.instance.chatActive)
+        if (networkView.isMine && instance.hitPoints > 0.0f && MenuStateController.instance.currentMenuState == MenuStateController.MenuState.None && !NetworkChatManager.instance.chatActive)
             return true;
         else
             return false;
@@ -303,7 +303,7 @@ public class ShipStatusController : MonoBehaviour
                         NetworkPlayersManager.instance.networkView.RPC("UpdateScores", RPCMode.Others, NetworkPlayersManager.playerHandle, NetworkPlayersManager.instance.playerKills, NetworkPlayersManager.instance.playerDeaths);
                         if (damageFrom != NetworkPlayersManager.playerHandle)
                         {
-                            NetworkPlayersManager.instance.GetPlayerDetails(damageFrom).ship.GetComponent<NetworkView>().RPC("Score", RPCMode.Owner);
+                            uLink.NetworkView.Get(NetworkPlayersManager.instance.GetPlayerDetails(damageFrom).ship).RPC("Score", uLink.RPCMode.Owner);
                         }
                         NetworkPlayersManager.instance.GetPlayerDetails(NetworkPlayersManager.playerHandle).ship.GetComponent<NetworkView>().RPC("StopTrails", RPCMode.Others);
 
