@@ -27,12 +27,13 @@ public class ChargeWeaponController : WeaponController
             float num3 = UnityEngine.Random.Range(0f, f) - (f / 2f);
             Vector3 rotation = new Vector3(ShipStatusController.instance.ship.transform.rotation.eulerAngles.x + num2, ShipStatusController.instance.ship.transform.rotation.eulerAngles.y + num3, ShipStatusController.instance.ship.transform.rotation.eulerAngles.z);
             WelteVia.ItemWeaponModel model = new WelteVia.ItemWeaponModel {
+                name = base.model.name,
                 projectilePrefabName = base.model.projectilePrefabName,
                 accuracy = 1f,
                 damage = base.model.damage * this.storedCharge,
                 velocity = base.model.velocity * this.storedCharge
             };
-            uLink.NetworkView.Get(ShipWeaponsController.instance).RPC("Fire", uLink.RPCMode.All, new object[] { base.gameObject.transform.position, rotation, model });
+            uLink.NetworkView.Get(ShipWeaponsController.instance).RPC("Fire", uLink.RPCMode.All, new object[] { base.gameObject.transform.position, rotation, model, side });
         }
         this.storedCharge = 0f;
     }

@@ -27,7 +27,7 @@ public class MineController : MonoBehaviour {
 		
 	private void Collide(List<Collider> colliders) {
 		for (int i = 0; i < colliders.Count; i++) {
-			colliders[i].gameObject.SendMessage("DamageType", (int)ShipStatusController.TypeOfDamage.Explosive, SendMessageOptions.DontRequireReceiver);
+			colliders[i].gameObject.SendMessage("DamageType", ShipStatusController.TypeOfDamage.Explosive, SendMessageOptions.DontRequireReceiver);
 			colliders[i].gameObject.SendMessage("DamageFrom", gameObject.name, SendMessageOptions.DontRequireReceiver);
 			colliders[i].gameObject.SendMessage("DamageValue", damage, SendMessageOptions.DontRequireReceiver);
 		}

@@ -1,0 +1,494 @@
+using System.IO;
+using NUnit.Framework;
+using UnityEngine;
+using WelteVia;
+
+/// <summary>
+/// Issue 7: ship status, movement, weapons, specials and pickups in play. The player logs in and
+/// hosts; the map and ship prefabs are not written, so each test builds what they would hold (the
+/// ship's parts, a level camera, a spawn point) and runs the spawn's Init chain (gaps.md 2.14).
+/// Catalogue bay: hull Duzzy (100 hp, MissileSpecial), shield 50 (charge 5/s, delay 3 s, full
+/// charge costs 2), reactor 100 (generates 10/s empty .. 5/s full), engine (boost x2 for 10/s),
+/// Blaster left (4 shots/s) and Railgun right (1 shot/s), each with a clip of 20 reloading in 2 s
+/// at 1 power a round.
+/// </summary>
+[TestFixture]
+public class ShipTests
+{
+	StringWriter log;
+	GameObject ship;
+	ShipStatusController status;
+	ShipMovementController move;
+	ShipWeaponsController weapons;
+
+	static void Do(params string[] lines)
+	{
+		foreach (string line in lines)
+			Engine.Command(line);
+	}
+
+	static GameObject Part(GameObject parent, string name, Vector3 at)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent == null ? null : parent.transform;
+		go.transform.localPosition = at;
+		return go;
+	}
+
+	/// <summary>"Ace" logs in, hosts a match, the map arrives and Ace's ship spawns with the bay's
+	/// items (or the weapon keys given).</summary>
+	void Fly(string rightWeapon = null, string hull = null)
+	{
+		Scene.Fresh();
+		log = new StringWriter();
+		Engine.Out = log;
+		Do("click Register", "type 1 Ace", "type 2 ace@example.org", "type 3 ace@example.org", "type 4 pw", "type 5 pw", "click Register");
+		Do("type 1 ace@example.org", "type 2 pw", "click Login", "wait 1");
+		Do("click Public Match", "click Host Server", "type 1 Arena", "click Create Game");
+		Part(Part(null, "LevelCameras", Vector3.zero), "Overview", new Vector3(0, 50, 0)).AddComponent<Camera>();
+		GameObject.Find("LevelCameras").AddComponent<LevelCameras>();
+		Part(null, "Spawn", new Vector3(0, 0, -20)).AddComponent<SpawnPoint>();
+		new GameObject("Level");
+		Do("wait 0.1");
+		Assert.AreEqual(MenuStateController.MenuState.None, MenuStateController.instance.currentMenuState);
+
+		if (rightWeapon != null)
+			NetworkPlayersManager.weapon2Holder = DataItemManager.Get(rightWeapon);
+		if (hull != null)
+			NetworkPlayersManager.hullHolder = DataItemManager.Get(hull);
+		ship = Part(null, "Ace", Vector3.zero);
+		ship.tag = "Player";
+		ship.AddComponent<Rigidbody>();
+		ship.AddComponent<Collider>();
+		ship.AddComponent<uLink.NetworkView>();
+		move = ship.AddComponent<ShipMovementController>();
+		status = ship.AddComponent<ShipStatusController>();
+		weapons = ship.AddComponent<ShipWeaponsController>();
+		ship.AddComponent<ShipInputControl>();
+		ship.AddComponent<Forcefield>();
+		ship.AddComponent<TrailControl>();
+		GameObject cam = Part(ship, "Camera", new Vector3(0, 1, -3));
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.AddComponent<NoiseEffect>().enabled = false;
+		cam.AddComponent<glareFxClassic>();
+		cam.AddComponent<GrayscaleEffect>().enabled = false;
+		cam.AddComponent<GlowEffect>().enabled = false;
+		GameObject body = Part(ship, "Body", Vector3.zero);
+		// CreateWeapons would instantiate the weapon prefabs at the mounts.
+		weapons.leftWeapon = Weapon(Part(body, "WeaponLeft", new Vector3(-1, 0, 0)));
+		weapons.rightWeapon = Weapon(Part(body, "WeaponRight", new Vector3(1, 0, 0)));
+		NetworkPlayersManager.instance.GetPlayerDetails("Ace").ship = ship;
+		string special = ((ItemHullModel)NetworkPlayersManager.hullHolder.data).specialScript;
+		SpecialController specialController = (SpecialController)ship.AddComponent(typeof(SpecialController).Assembly.GetType(special));
+
+		move.Init();
+		status.Init();
+		weapons.Init();
+		specialController.Init();
+		Engine.Step(1);
+	}
+
+	static GameObject Weapon(GameObject mount)
+	{
+		GameObject weapon = Part(mount, "Weapon", Vector3.zero);
+		Part(weapon, "Emitter", new Vector3(0, 0, 1));
+		weapon.AddComponent<WeaponParticleController>();
+		return weapon;
+	}
+
+	/// <summary>A hit as a projectile reports it: the four damage RPCs to the ship's owner.</summary>
+	void Hit(string from, float damage)
+	{
+		uLink.NetworkView view = uLink.NetworkView.Get(status);
+		view.RPC("DamageType", view.owner, ShipStatusController.TypeOfDamage.Projectile);
+		view.RPC("DamageFrom", view.owner, from);
+		view.RPC("DamageValue", view.owner, damage);
+	}
+
+	/// <summary>Another player, Bob, on another peer (player 1), with his ship.</summary>
+	static GameObject Bob()
+	{
+		NetworkPlayersManager.instance.AddNewPlayer(new uLink.NetworkPlayer(1), "Bob", "Bob", 2);
+		GameObject bob = Part(null, "Bob", new Vector3(0, 0, 200));
+		bob.AddComponent<uLink.NetworkView>().owner = new uLink.NetworkPlayer(1);
+		NetworkPlayersManager.instance.GetPlayerDetails("Bob").ship = bob;
+		return bob;
+	}
+
+	/// <summary>The account's model as the lobby sends it at the next login.</summary>
+	static PlayerModel Account()
+	{
+		uLobby.AccountManager.LogOut();
+		uLobby.AccountManager.LogIn("ace@example.org", "pw");
+		return NetworkPlayersManager.playerModel;
+	}
+
+	void NoPowerGeneration()
+	{
+		status.powerDistributionCurve = new DistributionCurve(new float[] { 0, 0 });
+	}
+
+	[TearDown]
+	public void TearDown()
+	{
+		Engine.Out = System.Console.Out;
+	}
+
+	// ShipStatusController
+
+	[Test]
+	public void DamageTakesTheShieldFirstThenHitPoints()
+	{
+		Fly();
+		Hit("Bob", 30);
+		Assert.AreEqual(20, status.shieldValue, 0.001);
+		Assert.AreEqual(100, status.hitPoints, 0.001);
+		Hit("Bob", 30);
+		Assert.AreEqual(0, status.shieldValue);
+		Assert.AreEqual(90, status.hitPoints, 0.001);
+		Hit("Bob", 30);
+		Assert.AreEqual(60, status.hitPoints, 0.001);
+	}
+
+	[Test]
+	public void DeathCountsTheDeathAndSetsTheRespawnTime()
+	{
+		Fly();
+		Bob();
+		Hit("Bob", 200);
+		Assert.IsTrue(status.dead);
+		Assert.AreEqual(0, status.hitPoints);
+		Assert.AreEqual(Time.time + 10, status.respawnTime, 0.001);
+		Assert.AreEqual(1, NetworkPlayersManager.instance.playerDeaths);
+		Assert.AreEqual(new Vector3(0, 50, 0), status.cam.transform.position);
+		// Score went to Bob's peer, which counts his kill; Die reaches the other peers only.
+		Assert.AreEqual(0, NetworkPlayersManager.instance.playerKills);
+		Assert.AreEqual(1, Account().deaths);
+	}
+
+	[Test]
+	public void ScoreFromTheVictimCountsTheKill()
+	{
+		Fly();
+		uLink.NetworkView.Get(ship).RPC("Score", uLink.RPCMode.Owner);
+		Assert.AreEqual(1, NetworkPlayersManager.instance.playerKills);
+		Assert.AreEqual(1, Account().kills);
+	}
+
+	[Test]
+	public void ShieldRechargesAfterItsDelayPaidByTheCapacitor()
+	{
+		Fly();
+		NoPowerGeneration();
+		Hit("Bob", 30);
+		Engine.Step(145);
+		Assert.AreEqual(20, status.shieldValue, 0.001);
+		Assert.AreEqual(100, status.capacitorCapacity, 0.001);
+		Engine.Step(55);
+		Assert.AreEqual(25, status.shieldValue, 0.2);
+		Assert.AreEqual(100 - 2 * 5 / 50f, status.capacitorCapacity, 0.01);
+		float shield = status.shieldValue;
+		status.capacitorCapacity = 0.001f;
+		Engine.Step(10);
+		Assert.AreEqual(shield, status.shieldValue);
+	}
+
+	[Test]
+	public void CapacitorRefillsAlongTheReactorCurve()
+	{
+		Fly();
+		status.capacitorCapacity = 0;
+		Engine.Step(1);
+		Assert.AreEqual(10 * 0.02, status.capacitorCapacity, 0.001);
+		status.capacitorCapacity = 80;
+		Engine.Step(1);
+		Assert.AreEqual(80 + 6 * 0.02, status.capacitorCapacity, 0.001);
+		status.capacitorCapacity = 99.99f;
+		Engine.Step(1);
+		Assert.AreEqual(100, status.capacitorCapacity);
+	}
+
+	// ShipMovementController and ShipInputControl
+
+	[Test]
+	public void InputMovesTheShipOnlyWhileControllable()
+	{
+		Fly();
+		Do("key W");
+		Assert.Greater(move.throttle, 0);
+		Assert.Greater(ship.rigidbody.velocity.z, 0);
+
+		System.Action[] blocks =
+		{
+			() => NetworkChatManager.instance.chatActive = true,
+			() => Do("key Escape"),
+			() => status.hitPoints = 0,
+			() => uLink.NetworkView.Get(ship).owner = new uLink.NetworkPlayer(1),
+		};
+		foreach (System.Action block in blocks)
+		{
+			Fly();
+			block();
+			Do("key W", "key D");
+			Assert.AreEqual(0, move.throttle);
+			Assert.AreEqual(Vector3.zero, ship.rigidbody.velocity);
+		}
+	}
+
+	[Test]
+	public void ThrottleEasesInStrafePushesSidewaysBoostDoublesAndCostsPower()
+	{
+		Fly();
+		ship.GetComponent<ShipInputControl>().enabled = false;
+		NoPowerGeneration();
+		move.SetThrottle(1);
+		Engine.Step(1);
+		Assert.AreEqual(0.04f, move.throttle, 0.0001);
+		Assert.IsTrue(move.forwardActive);
+
+		move.SetThrottle(0);
+		move.SetHorizontalAxis(1);
+		Engine.Step(2);
+		float x = ship.rigidbody.velocity.x;
+		Engine.Step(10);
+		float plain = ship.rigidbody.velocity.x - x;
+		Assert.Greater(plain, 0);
+
+		move.SetBoost(true);
+		Engine.Step(1);
+		x = ship.rigidbody.velocity.x;
+		float capacitor = status.capacitorCapacity;
+		Engine.Step(10);
+		Assert.AreEqual(2 * plain, ship.rigidbody.velocity.x - x, 0.0001);
+		Assert.AreEqual(capacitor - 10 * 10 * 0.02f, status.capacitorCapacity, 0.001);
+	}
+
+	// ShipWeaponsController and the weapon controllers
+
+	[Test]
+	public void ProjectileWeaponFiresAtItsRateFromTheClip()
+	{
+		Fly();
+		weapons.SetLeftWeaponActive(true);
+		Engine.Step(50);
+		Assert.AreEqual(16, weapons.leftWeaponController.clip);
+	}
+
+	[Test]
+	public void EmptyClipReloadsFromTheCapacitorThenWaits()
+	{
+		Fly();
+		NoPowerGeneration();
+		WeaponController gun = weapons.rightWeaponController;
+		gun.clip = 1;
+		weapons.SetRightWeaponActive(true);
+		Engine.Step(2);
+		Assert.AreEqual(20, gun.clip);
+		Assert.AreEqual(100 - 20, status.capacitorCapacity, 0.001);
+		Engine.Step(96);
+		Assert.AreEqual(20, gun.clip);
+		Engine.Step(5);
+		Assert.AreEqual(19, gun.clip);
+	}
+
+	[Test]
+	public void WeaponWithoutClipPaysEachShotUntilPowerRunsLow()
+	{
+		Fly();
+		NoPowerGeneration();
+		weapons.leftWeaponModel.clipSize = 0;
+		weapons.leftWeaponModel.powerConsumption = 5;
+		status.capacitorCapacity = 12;
+		weapons.SetLeftWeaponActive(true);
+		Engine.Step(100);
+		Assert.AreEqual(2, status.capacitorCapacity, 0.001);
+	}
+
+	[Test]
+	public void BeamDrainsPowerAndStopsWhenEmpty()
+	{
+		Fly("weapon.Laser");
+		NoPowerGeneration();
+		status.capacitorCapacity = 0.5f;
+		weapons.SetRightWeaponActive(true);
+		Engine.Step(10);
+		Assert.IsTrue(weapons.rightWeaponController.active);
+		Engine.Step(20);
+		Assert.IsFalse(weapons.rightWeaponController.active);
+		Assert.Less(status.capacitorCapacity, 0.02);
+	}
+
+	public class FireSpy : MonoBehaviour
+	{
+		public ItemWeaponModel model;
+		public string side;
+
+		[RPC]
+		void Fire(Vector3 pos, Vector3 rot, ItemWeaponModel weaponModel, string side)
+		{
+			model = weaponModel;
+			this.side = side;
+		}
+	}
+
+	/// <summary>The Fire RPC reaches ShipWeaponsController.Fire, which would spawn the shot's prefab
+	/// (not written); a spy beside it shows what was sent.</summary>
+	[Test]
+	public void ChargeWeaponFiresAChargedShotNamedAfterTheWeapon()
+	{
+		Fly("weapon.ChargeCannon");
+		NoPowerGeneration();
+		FireSpy spy = ship.AddComponent<FireSpy>();
+		weapons.SetRightWeaponActive(true);
+		Engine.Step(50);
+		Assert.AreEqual(99, status.capacitorCapacity, 0.001);
+		weapons.SetRightWeaponActive(false);
+		Assert.AreEqual("Charge Cannon", spy.model.name);
+		Assert.AreEqual("right", spy.side);
+		Assert.AreEqual(40 * 1, spy.model.damage, 0.01);
+		StringAssert.DoesNotContain("arguments but was sent", log.ToString());
+	}
+
+	[Test]
+	public void AimIsTheFirstThingAheadOfTheCamera()
+	{
+		Fly();
+		Assert.AreEqual(new Vector3(0, 0, 100), weapons.aimPoint);
+		GameObject rock = Part(null, "Rock", new Vector3(0, 1, 30));
+		rock.AddComponent<Collider>();
+		Engine.Step(1);
+		Assert.AreEqual(new Vector3(0, 1, 29.5f), weapons.aimPoint);
+	}
+
+	// Specials and pickups
+
+	[Test]
+	public void SpecialUsesAResourceAfterItsCooldown()
+	{
+		Fly();
+		status.AddResource(2);
+		Do("key F");
+		Assert.AreEqual(2, status.resource);
+		Do("wait 3", "key F");
+		Assert.AreEqual(1, status.resource);
+		Do("key F");
+		Assert.AreEqual(1, status.resource);
+		Do("wait 3", "key F", "wait 3", "key F");
+		Assert.AreEqual(0, status.resource);
+	}
+
+	[Test]
+	public void CloakHidesTrailsUntilItEndsOrTheShipFires()
+	{
+		Fly(null, "hull.Wasp");
+		TrailControl trails = ship.GetComponent<TrailControl>();
+		status.AddResource(2);
+		Do("wait 20", "key F");
+		Assert.IsTrue(SpecialController.instance.active);
+		Assert.IsFalse(trails.trailsOn);
+		Assert.IsTrue(status.cam.GetComponent<GrayscaleEffect>().enabled);
+		Do("wait 13");
+		Assert.IsFalse(SpecialController.instance.active);
+		Assert.IsTrue(trails.trailsOn);
+		Assert.IsFalse(status.cam.GetComponent<GrayscaleEffect>().enabled);
+
+		Do("wait 20", "key F", "key Mouse0");
+		Assert.IsFalse(SpecialController.instance.active);
+		Assert.IsTrue(trails.trailsOn);
+	}
+
+	[Test]
+	public void PickupGivesAResourceAndRespawns()
+	{
+		Fly();
+		GameObject pickup = Part(null, "Pickup", new Vector3(0, 0, 5));
+		pickup.AddComponent<uLink.NetworkView>();
+		Collider trigger = pickup.AddComponent<Collider>();
+		PickupSpawner spawner = pickup.AddComponent<PickupSpawner>();
+		// The engine stand-in simulates no triggers: the message is sent as the physics would.
+		Engine.Invoke(spawner, "OnTriggerEnter", new object[] { ship.collider });
+		Assert.AreEqual(1, status.resource);
+		Assert.IsFalse(trigger.enabled);
+		Do("wait 4.9");
+		Assert.IsFalse(spawner.availableForCollection);
+		Do("wait 0.2");
+		Assert.IsTrue(trigger.enabled);
+
+		status.AddResource(2);
+		Engine.Invoke(spawner, "OnTriggerEnter", new object[] { ship.collider });
+		Assert.AreEqual(3, status.resource);
+		Assert.IsTrue(spawner.availableForCollection);
+	}
+
+	[Test]
+	public void MineExplodesOnShipsInRange()
+	{
+		Fly();
+		GameObject mine = Part(null, "Bob", new Vector3(0, 0, 10));
+		mine.AddComponent<Collider>();
+		mine.AddComponent<MineController>().damage = 20;
+		Engine.Step(2);
+		Assert.AreEqual(50, status.shieldValue);
+		mine.transform.position = new Vector3(0, 0, 3);
+		Engine.Step(1);
+		Assert.AreEqual(30, status.shieldValue, 0.001);
+		Assert.IsTrue(mine == null);
+	}
+
+	[Test]
+	public void AreaDamageReachesShipsInRange()
+	{
+		Fly();
+		// Ace's rocket detonating, as ProjectileController does (the shot's prefab is not written);
+		// on this one peer the only ship is the shooter's own.
+		GameObject rocket = Part(null, "Ace", new Vector3(0, 0, 8));
+		AOE.DoAOE(rocket, 5, rocket.transform.position, ship, rocket.transform.position, 25);
+		Assert.AreEqual(50, status.shieldValue);
+		rocket.transform.position = new Vector3(0, 0, 4);
+		AOE.DoAOE(rocket, 5, rocket.transform.position, ship, rocket.transform.position, 25);
+		Assert.AreEqual(25, status.shieldValue, 0.001);
+	}
+
+	// InGameHUD
+
+	[Test]
+	public void HudListsPlayersInTheirColours()
+	{
+		Fly();
+		Bob();
+		NetworkPlayersManager.instance.GetPlayerDetails("Ace").color = new Color(1, 0, 0.5f, 1);
+		NetworkPlayersManager.instance.GetPlayerDetails("Bob").connected = false;
+		Engine.Step(1);
+		StringAssert.Contains("<color=#FF7FBFA0>Ace</color> - K0/D0", Engine.ScreenText);
+		StringAssert.Contains("<color=#808080A0>Bob</color> - K0/D0", Engine.ScreenText);
+	}
+
+	[Test]
+	public void HudBarsShowPercentagesInThresholdColours()
+	{
+		Fly();
+		status.shieldValue = 5;
+		status.lastShieldDamageTime = Time.time;
+		status.hitPoints = 20;
+		Engine.Step(1);
+		StringAssert.Contains("[label] <color=#ff0000ff>10%</color>", Engine.ScreenText);
+		StringAssert.Contains("[label] <color=#ffff00ff>20%</color>", Engine.ScreenText);
+		StringAssert.Contains("[label] 100%", Engine.ScreenText);
+	}
+
+	[Test]
+	public void RespawnButtonAppearsWhenTheWaitIsOver()
+	{
+		Fly();
+		Bob();
+		Hit("Bob", 200);
+		Do("wait 9");
+		StringAssert.Contains("[label] You died", Engine.ScreenText);
+		Assert.Throws<System.InvalidOperationException>(() => Do("click Respawn"));
+		Do("wait 1.1", "click Respawn");
+		Assert.IsFalse(status.dead);
+		Assert.AreEqual(100, status.hitPoints);
+		Assert.AreEqual(new Vector3(0, 0, -20), ship.transform.position);
+	}
+}
