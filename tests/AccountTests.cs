@@ -228,6 +228,7 @@ public class AccountTests
 		DataItemHolder holder = DataItemManager.Get("weapon.Missing");
 		Assert.AreSame(holder, DataItemManager.Get("weapon.Missing"));
 		Assert.IsNull(holder.data);
+		Engine.Step(1);
 		Assert.AreEqual(ServerLobbyConnect.ConnectionStatus.SLOW, ServerLobbyConnect.instance.status);
 		// Retries after 2, 4, 8, 16 and 32 seconds; the wait then reaches its 60 s cap.
 		Engine.Command("wait 63");

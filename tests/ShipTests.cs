@@ -56,6 +56,7 @@ public class ShipTests
 			NetworkPlayersManager.weapon2Holder = DataItemManager.Get(rightWeapon);
 		if (hull != null)
 			NetworkPlayersManager.hullHolder = DataItemManager.Get(hull);
+		Engine.Step(1); // the lobby's item answers arrive
 		ship = Part(null, "Ace", Vector3.zero);
 		ship.tag = "Player";
 		ship.AddComponent<Rigidbody>();
@@ -121,6 +122,7 @@ public class ShipTests
 	{
 		uLobby.AccountManager.LogOut();
 		uLobby.AccountManager.LogIn("ace@example.org", "pw");
+		Engine.Step(1);
 		return NetworkPlayersManager.playerModel;
 	}
 

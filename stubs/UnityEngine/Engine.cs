@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> doomed = new List<Object>();
+		static readonly List<Action> arriving = new List<Action>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int frameCount;
 		internal static string levelToLoad;
@@ -43,6 +44,7 @@ namespace UnityEngine
 			objects.Clear();
 			coroutines.Clear();
 			doomed.Clear();
+			arriving.Clear();
 			frameCount = 0;
 			levelToLoad = null;
 			LoadedLevel = null;
@@ -53,6 +55,13 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 			if (Resetting != null)
 				Resetting();
+		}
+
+		/// <summary>Runs an action in the next frame, before Update: how a message from another peer
+		/// (the uLink and uLobby stand-ins' answers) arrives.</summary>
+		public static void NextFrame(Action action)
+		{
+			arriving.Add(action);
 		}
 
 		public static void Step(int frames = 1)
@@ -80,6 +89,10 @@ namespace UnityEngine
 			while (started);
 			Send("FixedUpdate");
 			Rigidbody.Move();
+			Action[] arrived = arriving.ToArray();
+			arriving.Clear();
+			foreach (Action action in arrived)
+				action();
 			Send("Update");
 			Resume(false);
 			Send("LateUpdate");

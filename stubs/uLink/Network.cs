@@ -59,8 +59,6 @@ namespace uLink
 		public static int maxConnections { get; private set; }
 
 		static int lastViewID;
-		static readonly List<Action> later = new List<Action>();
-		static GameObject pump;
 
 		static Network()
 		{
@@ -73,8 +71,6 @@ namespace uLink
 			incomingPassword = string.Empty;
 			maxConnections = 0;
 			lastViewID = 0;
-			later.Clear();
-			pump = null;
 		}
 
 		public static void InitializeServer(int maxConnections, int listenPort)
@@ -96,9 +92,9 @@ namespace uLink
 		{
 			LocalHostData local = host as LocalHostData;
 			if (isServer && local != null && MasterServer.hosts.Contains(local) && local.password == password)
-				Later(delegate { Broadcast("uLink_OnConnectedToServer"); });
+				Engine.NextFrame(delegate { Broadcast("uLink_OnConnectedToServer"); });
 			else
-				Later(delegate { Broadcast("uLink_OnFailedToConnect"); });
+				Engine.NextFrame(delegate { Broadcast("uLink_OnFailedToConnect"); });
 		}
 
 		/// <summary>Stops the server (its hosts leave the master server) or leaves the server.</summary>
@@ -131,29 +127,6 @@ namespace uLink
 		{
 			foreach (UnityEngine.Object behaviour in UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.MonoBehaviour)))
 				Engine.Invoke((Component)behaviour, message, args);
-		}
-
-		/// <summary>Runs an action in the next frame's Update.</summary>
-		internal static void Later(Action action)
-		{
-			if (pump == null)
-			{
-				pump = new GameObject("uLink");
-				pump.AddComponent<Pump>();
-				UnityEngine.Object.DontDestroyOnLoad(pump);
-			}
-			later.Add(action);
-		}
-
-		class Pump : UnityEngine.MonoBehaviour
-		{
-			void Update()
-			{
-				Action[] now = later.ToArray();
-				later.Clear();
-				foreach (Action action in now)
-					action();
-			}
 		}
 	}
 
@@ -207,7 +180,7 @@ namespace uLink
 
 		public static void RequestHostList(string gameType)
 		{
-			Network.Later(delegate
+			Engine.NextFrame(delegate
 			{
 				requestedType = gameType;
 				Network.Broadcast("uLink_OnMasterServerEvent", MasterServerEvent.HostListReceived);

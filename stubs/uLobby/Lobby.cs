@@ -1,6 +1,6 @@
 // Stand-in for uLobby, the lobby client library: the game's lobby server (accounts, player data, items,
-// tournaments) runs in this process (LobbyServer). Lobby.RPC reaches it at once, and its answers are
-// delivered at once as calls to the [RPC] methods of the listeners.
+// tournaments) runs in this process (LobbyServer). Lobby.RPC reaches it at once, and its answers arrive
+// in the next frame as calls to the [RPC] methods of the listeners.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -64,10 +64,13 @@ namespace uLobby
 		/// </summary>
 		internal static void Send(string name, params object[] args)
 		{
-			// Listeners destroyed without RemoveListener drop out here.
-			listeners.RemoveAll(l => (l as Component) == null);
-			foreach (object listener in listeners.ToArray())
-				Engine.Invoke((Component)listener, name, args);
+			Engine.NextFrame(delegate
+			{
+				// Listeners destroyed without RemoveListener drop out here.
+				listeners.RemoveAll(l => (l as Component) == null);
+				foreach (object listener in listeners.ToArray())
+					Engine.Invoke((Component)listener, name, args);
+			});
 		}
 	}
 }
