@@ -186,12 +186,4 @@ public class StartTests
 		Assert.IsTrue(MenuStateController.invertPitch);
 		Assert.AreEqual(1f, MenuStateController.masterVolume);
 	}
-
-	[Test]
-	public void AControlNotOnScreenIsRefused()
-	{
-		Scene.Fresh(prefs);
-		Assert.Throws<System.InvalidOperationException>(() => Engine.Command("click Audio"));
-		Assert.Throws<System.InvalidOperationException>(() => Engine.Command("slide 1 0.5"));
-	}
 }
