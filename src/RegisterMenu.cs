@@ -105,6 +105,16 @@ public class RegisterMenu : MenuBase
 		this.gameObject.GetComponent<MenuStateController>().ChangeStateBack();
 	}
 
+	/// <summary>
+	/// A form left by Escape or the exit prompt must not answer a later registration.
+	/// </summary>
+	void OnDestroy()
+	{
+		uLobby.AccountManager.OnAccountRegistered -= OnAccountRegistered;
+		uLobby.AccountManager.OnRegisterFailed -= OnRegisterFailed;
+		uLobby.Lobby.RemoveListener(this);
+	}
+
 	void RegisterButton()
 	{
 		// Password, then email, must match their confirmation fields and must not be empty before

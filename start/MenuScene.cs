@@ -18,7 +18,15 @@ public static class MenuScene
 		menu.AddComponent<AudioSource>();
 		menu.AddComponent<uLink.NetworkView>();
 
-		new GameObject("GarageDrone").AddComponent<GarageDrone>();
+		Engine.Scenes["Menu"] = Garage;
+		Garage();
 		return menu;
+	}
+
+	/// <summary>The garage's drone stand, which a load of the Menu level brings again (the menu object is
+	/// kept across loads).</summary>
+	static void Garage()
+	{
+		new GameObject("GarageDrone").AddComponent<GarageDrone>();
 	}
 }

@@ -2,5 +2,5 @@
 // which the menus print beside the game's own.
 public class GA_SystemTracker : UnityEngine.MonoBehaviour
 {
-	public static string version = "GA stand-in";
+	public static string version = string.Empty;
 }

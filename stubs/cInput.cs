@@ -1,6 +1,6 @@
 // Stand-in for cInput (asset-store input manager): named keys and axes bound to KeyCode names,
-// read from the engine stand-in's Input; its key-binding menu is a list of the bindings with a
-// Close button.
+// read from the engine stand-in's Input. The game's SetKey/SetAxis give the defaults; a binding changed
+// in its key-binding menu (click a key, then press the new one) is kept in PlayerPrefs and wins.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,10 +11,13 @@ public static class cInput
 
     static Dictionary<string, string[]> bindings = new Dictionary<string, string[]>();
     static Dictionary<string, float> sensitivities = new Dictionary<string, float>();
+    /// <summary>The binding and key the menu waits to rebind, if any.</summary>
+    static string rebinding;
+    static int rebindingKey;
 
     static cInput()
     {
-        Engine.Resetting += () => _showMenu = false;
+        Engine.Resetting += () => { _showMenu = false; rebinding = null; };
     }
 
     /// <summary>Binds a named key to a KeyCode name (e.g. "W", "Mouse0").</summary>
@@ -72,14 +75,19 @@ public static class cInput
     public static void ShowMenu(bool show)
     {
         _showMenu = show;
+        rebinding = null;
         if (show && GameObject.Find("cInput") == null)
             new GameObject("cInput").AddComponent<Menu>();
     }
 
+    /// <summary>The saved binding, else the default.</summary>
     static string[] Keys(string name)
     {
+        string saved = PlayerPrefs.GetString("cInput." + name, null);
+        if (saved != null)
+            return saved.Split(',');
         string[] keys;
-        return bindings.TryGetValue(name, out keys) ? keys : new string[] { "" };
+        return bindings.TryGetValue(name, out keys) ? (string[])keys.Clone() : new string[] { "" };
     }
 
     static bool Code(string name, out KeyCode key)
@@ -104,10 +112,27 @@ public static class cInput
             }
             GUI.skin = cSkin;
             float y = 100;
-            foreach (KeyValuePair<string, string[]> binding in bindings)
+            foreach (string name in bindings.Keys)
             {
-                GUI.Label(new Rect(100, y, 600, 30), binding.Key + ": " + string.Join(" / ", binding.Value));
+                GUI.Label(new Rect(100, y, 300, 30), name);
+                string[] keys = Keys(name);
+                for (int i = 0; i < keys.Length; i++)
+                {
+                    bool waiting = name == rebinding && i == rebindingKey;
+                    if (GUI.Button(new Rect(400 + i * 150, y, 140, 30), waiting ? "Press a key" : keys[i]))
+                    {
+                        rebinding = name;
+                        rebindingKey = i;
+                    }
+                }
                 y += 30;
+            }
+            if (rebinding != null && Event.current.type == EventType.KeyUp)
+            {
+                string[] keys = Keys(rebinding);
+                keys[rebindingKey] = Event.current.keyCode.ToString();
+                PlayerPrefs.SetString("cInput." + rebinding, string.Join(",", keys));
+                rebinding = null;
             }
             if (GUI.Button(new Rect(100, y + 20, 200, 40), "Close"))
                 ShowMenu(false);

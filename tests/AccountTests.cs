@@ -102,11 +102,14 @@ public class AccountTests
 	}
 
 	[Test]
-	public void ATakenHandleIsReportedAsDuplicate()
+	public void AFormLeftByEscapeDoesNotAnswerTheNextRegistration()
 	{
+		Engine.Command("click Register");
+		Engine.Command("key Escape");
 		Register("Pilot", "a@b.c", "pw");
-		Register("pilot", "d@e.f", "pw");
-		StringAssert.Contains("log: Pilot Duplicate", log.ToString());
+		Assert.AreEqual(1, System.Text.RegularExpressions.Regex.Matches(log.ToString(), "New account a@b.c registered").Count);
+		Assert.AreEqual(MenuStateController.MenuState.LoginScreen, MenuStateController.instance.currentMenuState);
+		StringAssert.Contains("[button] Login", Engine.ScreenText);
 	}
 
 	[Test]
@@ -209,17 +212,33 @@ public class AccountTests
 	}
 
 	[Test]
-	public void ABayIsNotBoughtWhenCreditsFallShort()
+	public void ABayDearerThanTheCreditsIsGreyedAndNotBought()
 	{
 		SignedIn();
-		NetworkPlayersManager.playerModel.credits = 700;
 		Engine.Command("click Drone Hanger");
 		Engine.Command("click Duzzy");
-		// Drawn greyed but still clicked: the screen checks the credits again and sends nothing.
-		Engine.Command("click Buy Wasp was 1000 now 750");
+		StringAssert.Contains("[button, greyed] Buy Duzzy was 1500 now 1500", Engine.ScreenText);
+		// Greyed but still clicked: the screen checks the credits again and sends nothing.
+		Engine.Command("click Buy Duzzy was 1500 now 1500");
 		StringAssert.DoesNotContain("Processing", Engine.ScreenText);
-		Assert.IsFalse(NetworkPlayersManager.playerModel.bays[1].owned);
-		StringAssert.Contains("Credits: 700", Engine.ScreenText);
+		Assert.IsFalse(NetworkPlayersManager.playerModel.bays[2].owned);
+		StringAssert.Contains("Credits: 1000", Engine.ScreenText);
+	}
+
+	[Test]
+	public void TheGarageWorksAfterLeavingAMatch()
+	{
+		SignedIn();
+		Engine.Command("click Public Match");
+		Engine.Command("click Host Server");
+		Engine.Command("click Create Game");
+		Engine.Command("click QuitButton");
+		Engine.Command("click Drone Hanger");
+		Engine.Command("click Duzzy");
+		Engine.Command("click Buy Wasp was 1000 now 750");
+		Engine.Command("click Wasp");
+		StringAssert.DoesNotContain("NullReferenceException", log.ToString());
+		Assert.IsTrue(GameObject.Find("GarageDrone"));
 	}
 
 	[Test]

@@ -45,7 +45,7 @@ public class StartTests
 		Scene.Fresh(prefs);
 		AssertShown("[label] Email", "[text 1] me@example.org", "[label] Password", "[password 2] ",
 			"[button] Login", "[button] Register", "[button] SettingButton", "[button] QuitButton",
-			"[label] Version: alpha " + GA_SystemTracker.version);
+			"[label] Version: alpha ");
 	}
 
 	[Test]
@@ -53,7 +53,7 @@ public class StartTests
 	{
 		Scene.Fresh(prefs);
 		Engine.Command("click SettingButton");
-		Assert.AreEqual("[button] Controls\n[button] Graphics\n[button] Audio\n[button] Return\n[label] Version: alpha " + GA_SystemTracker.version, Engine.ScreenText);
+		Assert.AreEqual("[button] Controls\n[button] Graphics\n[button] Audio\n[button] Return\n[label] Version: alpha ", Engine.ScreenText);
 	}
 
 	[Test]
@@ -111,10 +111,13 @@ public class StartTests
 		Assert.AreEqual(1f, MenuStateController.pitchSensitivity);
 		Assert.IsFalse(MenuStateController.invertPitch);
 
+		// cInput's menu: click a key of a binding, then press the new key.
 		Engine.Command("click Key Bindings");
 		Assert.IsTrue(cInput._showMenu);
 		StringAssert.DoesNotContain("Sensitivity", Engine.ScreenText);
-		AssertShown("[button] Close");
+		Engine.Command("click W");
+		AssertShown("[label] Throttle", "[button] S", "[button] Press a key");
+		Engine.Command("key Q");
 		Engine.Command("click Close");
 		AssertShown("[slider 1] 4.50 (0.1..5)", "[toggle 1] off Invert Pitch");
 
@@ -122,6 +125,10 @@ public class StartTests
 		Assert.AreEqual(4.5f, MenuStateController.strafeSensitivity);
 		Assert.AreEqual(1f, MenuStateController.pitchSensitivity);
 		Assert.IsFalse(MenuStateController.invertPitch);
+		Engine.Command("click SettingButton");
+		Engine.Command("click Controls");
+		Engine.Command("click Key Bindings");
+		StringAssert.Contains("[label] Throttle\n[button] S\n[button] Q\n[label] Strafe\n[button] A\n[button] D", Engine.ScreenText);
 	}
 
 	[Test]

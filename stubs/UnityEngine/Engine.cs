@@ -24,6 +24,9 @@ namespace UnityEngine
 		internal static string levelToLoad;
 
 		public static event Action Resetting;
+		/// <summary>What a scene brings when its level loads, by level name (the start hands in the Menu
+		/// scene's).</summary>
+		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 		public static TextWriter Out = Console.Out;
 		public static bool QuitRequested { get; internal set; }
 		public static string LoadedLevel { get; internal set; }
@@ -151,6 +154,9 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (!go.kept && go.transform.parent == null)
 					Kill(go);
+			Action scene;
+			if (Scenes.TryGetValue(LoadedLevel, out scene))
+				scene();
 			foreach (MonoBehaviour b in Behaviours())
 				Invoke(b, "OnLevelWasLoaded", new object[0]);
 		}
@@ -161,12 +167,15 @@ namespace UnityEngine
 			if (go == null)
 			{
 				Component c = (Component)obj;
+				Invoke(c, "OnDestroy", new object[0]);
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);
 				return;
 			}
 			foreach (Transform child in go.transform.children.ToArray())
 				Kill(child.gameObject);
+			foreach (Component c in go.components.ToArray())
+				Invoke(c, "OnDestroy", new object[0]);
 			if (go.transform.parent != null)
 				go.transform.parent.children.Remove(go.transform);
 			go.destroyed = true;

@@ -242,7 +242,8 @@ namespace UnityEngine
 			Control c = Add("button", text, styleName);
 			c.enabled = styleName != "DisabledButton";
 			string shownName = text.Length > 0 ? text : content.image != null ? content.image.name : styleName;
-			c.line = "[button" + (c.enabled ? "" : ", disabled") + "] " + shownName;
+			// A greyed style only changes the look: the button still reports clicks.
+			c.line = "[button" + (c.enabled ? styleName.EndsWith("Deactivated") ? ", greyed" : "" : ", disabled") + "] " + shownName;
 			if (text.Length == 0 && content.image != null)
 				c.text = content.image.name;
 			if (clickName == null || !c.enabled || (c.text != clickName && c.style != clickName))

@@ -22,7 +22,7 @@ namespace uLobby
 
 		/// <summary>
 		/// A new account: 1000 credits, the Duzzy bay owned, the Wasp bay for sale at 1000 less 25%,
-		/// and six weapons in the inventory.
+		/// a second Duzzy bay at 1500, more than the credits, and six weapons in the inventory.
 		/// </summary>
 		internal static PlayerModel NewPlayer(string email, string handle)
 		{
@@ -31,6 +31,7 @@ namespace uLobby
 			{
 				Bay("Duzzy", true, 0, 0, "weapon.Blaster", "weapon.Railgun"),
 				Bay("Wasp", false, 1000, 0.25f, "weapon.Laser", "weapon.ChargeCannon"),
+				Bay("Duzzy", false, 1500, 0, "weapon.ScatterGun", "weapon.RocketPod"),
 			};
 			for (int i = 0; i < inventory.Length; i++)
 				model.items[0, i] = new StackItemModel { itemName = inventory[i], qty = 1 };
