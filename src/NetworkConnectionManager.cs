@@ -39,10 +39,15 @@ public class NetworkConnectionManager : MonoBehaviour
 		MenuStateController.instance.ChangeStateToBaseMenu();
 	}
 
+	/// <summary>
+	/// A Join loads the map at once; a match found by the lobby's queue waits in the Lobby state,
+	/// whose Ready asks the server for the map.
+	/// </summary>
 	void uLink_OnConnectedToServer()
 	{
 		AddSelfToPlayerList();
-		StartCoroutine(NetworkGameManager.instance.LoadLevel(NetworkGameManager.instance.wantedMapName));
+		if (MenuStateController.instance.currentMenuState == MenuStateController.MenuState.LoadingMap)
+			StartCoroutine(NetworkGameManager.instance.LoadLevel(NetworkGameManager.instance.wantedMapName));
 	}
 
 	void uLink_OnPlayerDisconnected(uLink.NetworkPlayer player)

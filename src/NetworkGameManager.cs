@@ -30,17 +30,20 @@ public class NetworkGameManager : MonoBehaviour
 
 	/// <summary>
 	/// Loads the map before the first yield: callers start this on a screen that is destroyed at
-	/// the end of the frame. The spawn then waits on this kept manager.
+	/// the end of the frame. The spawn then waits on this kept manager, in place of an earlier wait.
 	/// </summary>
 	public IEnumerator LoadLevel(string mapName)
 	{
 		Application.LoadLevel(mapName);
+		StopAllCoroutines();
 		StartCoroutine(SpawnWhenLoaded());
 		yield break;
 	}
 
+	/// <summary>Looks for the level from the frame after the load, when the old one is gone.</summary>
 	IEnumerator SpawnWhenLoaded()
 	{
+		yield return null;
 		while (!GameObject.Find("Level"))
 			yield return null;
 

@@ -24,13 +24,18 @@ public class QueueObject : MenuBase
 
 	void LeaveButton()
 	{
-		uLobby.Lobby.RemoveListener(this);
-		uLobby.Lobby.RPC("LeaveQueue", uLobby.Lobby.lobby, queueFor);
 		// Added by JoinTournamentQueue it sits beside another screen and only goes itself.
 		if (MenuStateController.instance.currentMenuState == MenuStateController.MenuState.Queue)
 			MenuStateController.instance.ChangeStateBack();
 		else
 			Destroy(this);
+	}
+
+	/// <summary>However the queue is left (its button, Escape, a change of state), the lobby hears it.</summary>
+	void OnDestroy()
+	{
+		uLobby.Lobby.RemoveListener(this);
+		uLobby.Lobby.RPC("LeaveQueue", uLobby.Lobby.lobby, queueFor);
 	}
 
 	[RPC]

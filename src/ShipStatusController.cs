@@ -300,7 +300,7 @@ public class ShipStatusController : MonoBehaviour
                         NetworkPlayersManager.instance.playerDeaths += 1;
                         SetDeath();
                         networkView.RPC("Die", RPCMode.Others, message);
-                        NetworkPlayersManager.instance.networkView.RPC("UpdateScores", RPCMode.Others, NetworkPlayersManager.playerHandle, NetworkPlayersManager.instance.playerKills, NetworkPlayersManager.instance.playerDeaths);
+                        NetworkPlayersManager.instance.networkView.RPC("UpdateScores", RPCMode.All, NetworkPlayersManager.playerHandle, NetworkPlayersManager.instance.playerKills, NetworkPlayersManager.instance.playerDeaths);
                         if (damageFrom != NetworkPlayersManager.playerHandle)
                         {
                             uLink.NetworkView.Get(NetworkPlayersManager.instance.GetPlayerDetails(damageFrom).ship).RPC("Score", uLink.RPCMode.Owner);
@@ -324,7 +324,7 @@ public class ShipStatusController : MonoBehaviour
     {
         NetworkPlayersManager.instance.playerKills += 1;
         uLobby.Lobby.RPC("IKilledSomeone", uLobby.Lobby.lobby, NetworkGameManager.instance.tournamentID == null ? "" : NetworkGameManager.instance.tournamentID);
-        NetworkPlayersManager.instance.networkView.RPC("UpdateScores", RPCMode.Others, NetworkPlayersManager.playerHandle, NetworkPlayersManager.instance.playerKills, NetworkPlayersManager.instance.playerDeaths);
+        NetworkPlayersManager.instance.networkView.RPC("UpdateScores", RPCMode.All, NetworkPlayersManager.playerHandle, NetworkPlayersManager.instance.playerKills, NetworkPlayersManager.instance.playerDeaths);
     }
 
     [RPC]

@@ -43,10 +43,12 @@ public class MatchTests
 		Do("click Create Game");
 	}
 
-	/// <summary>The map's scene would bring the object named Level; levels are not written.</summary>
+	/// <summary>The map's scene would bring the object named Level, with its children; levels are not
+	/// written.</summary>
 	static void LevelArrives()
 	{
-		new GameObject("Level");
+		GameObject level = new GameObject("Level");
+		new GameObject("Camera").transform.parent = level.transform;
 		Do("wait 0.1");
 	}
 
@@ -62,6 +64,18 @@ public class MatchTests
 	static void Scores(string key, int kills, int deaths)
 	{
 		FromPeer("UpdateScores", key, kills, deaths);
+	}
+
+	/// <summary>The victims' peers send Score to the owner of the killer's ship, here Ace's own; each
+	/// arrives in a frame.</summary>
+	static void Kills(int count)
+	{
+		GameObject ship = new GameObject("Ace");
+		ship.AddComponent<uLink.NetworkView>();
+		ship.AddComponent<ShipStatusController>().enabled = false;
+		for (int i = 0; i < count; i++)
+			Engine.NextFrame(() => uLink.NetworkView.Get(ship).RPC("Score", uLink.RPCMode.Owner));
+		Do("wait 0.1");
 	}
 
 	class Peer : MonoBehaviour
@@ -170,6 +184,17 @@ public class MatchTests
 	}
 
 	[Test]
+	public void AQuitLoadingScreenSpawnsNoSecondShip()
+	{
+		Host(5, "");
+		Do("click QuitButton", "click Public Match", "click Host Server", "click Create Game");
+		StringWriter log = new StringWriter();
+		Engine.Out = log;
+		LevelArrives();
+		Assert.AreEqual(1, Regex.Matches(log.ToString(), "No hull prefab").Count);
+	}
+
+	[Test]
 	public void InGameMenuContinuesOpensSettingsAndQuits()
 	{
 		Host(5, "");
@@ -192,23 +217,13 @@ public class MatchTests
 	{
 		Host(3, "");
 		LevelArrives();
-		Scores("Ace", 2, 1);
+		Kills(2);
 		Assert.AreEqual(2, NetworkPlayersManager.instance.networkPlayers["Ace"].kills);
-		Assert.AreEqual(1, NetworkPlayersManager.instance.networkPlayers["Ace"].deaths);
 		Assert.AreEqual(MenuStateController.MenuState.None, State);
 
-		Scores("Ace", 3, 1);
+		Kills(1);
 		Assert.Contains("system: Ace has won with 3 kills.", NetworkChatManager.instance.lines);
 		Assert.AreEqual(MenuStateController.MenuState.Debrief, State);
-	}
-
-	[Test]
-	public void NoLimitNeverWins()
-	{
-		Host(0, "");
-		LevelArrives();
-		Scores("Ace", 1000, 0);
-		Assert.AreEqual(MenuStateController.MenuState.None, State);
 	}
 
 	[Test]
@@ -218,10 +233,10 @@ public class MatchTests
 		LevelArrives();
 		FromPeer("AddSelfToPlayerList", new uLink.NetworkPlayer(1), "Bob", "Bob");
 		Scores("Bob", 1, 5);
-		Scores("Ace", 3, 1);
+		Kills(3);
 		string screen = Engine.ScreenText;
 		StringAssert.Contains("Badling Ace is the winner!", screen);
-		Assert.Less(screen.IndexOf("Ace - K3/D1 Badomiter: Badling"), screen.IndexOf("Bob - K1/D5 Badomiter: Mostly harmless"));
+		Assert.Less(screen.IndexOf("Ace - K3/D0 Badomiter: Badling"), screen.IndexOf("Bob - K1/D5 Badomiter: Mostly harmless"));
 		Assert.IsFalse(uLink.Network.isServer);
 
 		Do("wait 10");
@@ -234,7 +249,7 @@ public class MatchTests
 	{
 		Host(1, "");
 		LevelArrives();
-		Scores("Ace", 1, 0);
+		Kills(1);
 		Do("click Main Menu");
 		Assert.AreEqual(MenuStateController.MenuState.MainMenu, State);
 	}

@@ -61,6 +61,44 @@ public class TournamentTests
 		Assert.AreEqual(MenuStateController.MenuState.TournementPage, State);
 		StringAssert.Contains("[label] Spring Cup", Engine.ScreenText);
 		Assert.IsNull(GameObject.Find("Menu").GetComponent<QueueObject>());
+		Assert.IsEmpty(uLobby.LobbyServer.queues);
+	}
+
+	[Test]
+	public void EscapeLeavesTheQueueAtTheLobby()
+	{
+		Engine.Command("click Spring Cup");
+		Engine.Command("click Join");
+		Assert.AreEqual(new[] { "Spring Cup" }, uLobby.LobbyServer.queues.ToArray());
+		Engine.Command("key Escape");
+		Assert.AreEqual(MenuStateController.MenuState.TournementPage, State);
+		Assert.IsEmpty(uLobby.LobbyServer.queues);
+	}
+
+	/// <summary>The lobby's match is this process's own hosted game, which the player left on its
+	/// loading screen; the map loads only after Ready in the game lobby.</summary>
+	[Test]
+	public void AMatchFoundWaitsInTheGameLobbyUntilReady()
+	{
+		Engine.Command("key Escape");
+		Engine.Command("click Public Match");
+		Engine.Command("click Host Server");
+		Engine.Command("click Create Game");
+		Engine.Command("click QuitButton");
+		Engine.Command("click Public Match");
+		uLink.HostData host = uLink.MasterServer.PollHostList()[0];
+		Engine.Command("key Escape");
+		Engine.Command("click Tournaments");
+		Engine.Command("click Spring Cup");
+		Engine.Command("click Join");
+
+		uLobby.Lobby.Send("MatchFound", host);
+		Engine.Command("wait 0.1");
+		Assert.AreEqual(MenuStateController.MenuState.Lobby, State);
+		Assert.AreEqual("Spring Cup", NetworkGameManager.instance.tournamentID);
+		Assert.AreEqual("Menu", Engine.LoadedLevel);
+		Engine.Command("click Ready");
+		Assert.AreEqual("SpaceStationLevel", Engine.LoadedLevel);
 	}
 
 	[Test]

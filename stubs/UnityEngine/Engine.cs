@@ -161,8 +161,12 @@ namespace UnityEngine
 				Invoke(b, "OnLevelWasLoaded", new object[0]);
 		}
 
+		/// <summary>Destroys an object (a GameObject with its children) and sends OnDestroy; an object already
+		/// destroyed is skipped.</summary>
 		static void Kill(Object obj)
 		{
+			if (obj.destroyed)
+				return;
 			GameObject go = obj as GameObject;
 			if (go == null)
 			{

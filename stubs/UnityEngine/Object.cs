@@ -307,6 +307,13 @@ namespace UnityEngine
 			co.MoveNext();
 			return co;
 		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine co in Engine.coroutines)
+				if (co.owner == this)
+					co.done = true;
+		}
 	}
 
 	public class YieldInstruction

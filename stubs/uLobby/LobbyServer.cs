@@ -17,7 +17,7 @@ namespace uLobby
 	internal static class LobbyServer
 	{
 		static Dictionary<string, LobbyAccount> accounts = new Dictionary<string, LobbyAccount>();
-		static List<string> queues = new List<string>();
+		internal static List<string> queues = new List<string>();
 		internal static LobbyAccount current;
 
 		static LobbyServer()
