@@ -20,8 +20,9 @@ public class BeamWeaponController : WeaponController
 
     public override void FireStop()
     {
+        bool wasActive = base.active;
         base.FireStop();
-        if (!base.active)
+        if (wasActive)
         {
             Debug.Log("Stop Firing");
             uLink.NetworkView.Get(ShipWeaponsController.instance).RPC<WelteVia.ItemWeaponModel>("EndBeam", uLink.RPCMode.All, base.model);

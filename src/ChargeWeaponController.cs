@@ -17,8 +17,9 @@ public class ChargeWeaponController : WeaponController
 
     public override void FireStop()
     {
+        bool wasActive = base.active;
         base.FireStop();
-        if (!base.active)
+        if (wasActive)
         {
             Debug.Log("Stop charging");
             uLink.NetworkView.Get(ShipWeaponsController.instance).RPC("EndCharge", uLink.RPCMode.All, new object[0]);

@@ -263,7 +263,7 @@ public class ShipStatusController : MonoBehaviour
             Debug.Log("Damage from :" + damageFrom + ":");
             if (networkView.isMine)
             {
-                float shieldDamage = 0;
+                float shieldDamage = damage;
 
                 if (shieldValue > 0.0f)
                 {
@@ -283,14 +283,7 @@ public class ShipStatusController : MonoBehaviour
                 {
                     StaticBurst();
                     instance.Shake(0.05f);
-                    if (shieldDamage > 0.0f)
-                    {
-                        hitPoints -= shieldDamage;
-                    }
-                    else
-                    {
-                        hitPoints -= damage;
-                    }
+                    hitPoints -= shieldDamage;
                     if (hitPoints <= 0.0f)
                     {
                         string message = DeathMessage();

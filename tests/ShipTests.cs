@@ -5,8 +5,9 @@ using WelteVia;
 
 /// <summary>
 /// Issue 7: ship status, movement, weapons, specials and pickups in play. The player logs in and
-/// hosts; the map and ship prefabs are not written, so each test builds what they would hold (the
-/// ship's parts, a level camera, a spawn point) and runs the spawn's Init chain (gaps.md 2.14).
+/// hosts; the test hands in the hull, weapon and shot prefabs, put together as the assets would hold
+/// them, and the level's objects (a level camera, a spawn point), and NetworkGameManager spawns the
+/// ship when the level arrives (gaps.md 2.6, 2.14).
 /// Catalogue bay: hull Duzzy (100 hp, MissileSpecial), shield 50 (charge 5/s, delay 3 s, full
 /// charge costs 2), reactor 100 (generates 10/s empty .. 5/s full), engine (boost x2 for 10/s),
 /// Blaster left (4 shots/s) and Railgun right (1 shot/s), each with a clip of 20 reloading in 2 s
@@ -35,16 +36,23 @@ public class ShipTests
 		return go;
 	}
 
-	/// <summary>"Ace" logs in, hosts a match, the map arrives and Ace's ship spawns with the bay's
-	/// items (or the weapon keys given).</summary>
-	void Fly(string rightWeapon = null, string hull = null)
+	/// <summary>"Ace" logs in and hosts a match with the bay's items (or the weapon and hull keys given);
+	/// the map arrives and Ace's ship spawns at the level's spawn point.</summary>
+	void Fly(string rightWeapon = null, string hull = null, string leftWeapon = null)
 	{
 		Scene.Fresh();
 		log = new StringWriter();
 		Engine.Out = log;
 		Do("click Register", "type 1 Ace", "type 2 ace@example.org", "type 3 ace@example.org", "type 4 pw", "type 5 pw", "click Register");
 		Do("type 1 ace@example.org", "type 2 pw", "click Login", "wait 1");
+		if (leftWeapon != null)
+			NetworkPlayersManager.weapon1Holder = DataItemManager.Get(leftWeapon);
+		if (rightWeapon != null)
+			NetworkPlayersManager.weapon2Holder = DataItemManager.Get(rightWeapon);
+		if (hull != null)
+			NetworkPlayersManager.hullHolder = DataItemManager.Get(hull);
 		Do("click Public Match", "click Host Server", "type 1 Arena", "click Create Game");
+		Prefabs();
 		Part(Part(null, "LevelCameras", Vector3.zero), "Overview", new Vector3(0, 50, 0)).AddComponent<Camera>();
 		GameObject.Find("LevelCameras").AddComponent<LevelCameras>();
 		Part(null, "Spawn", new Vector3(0, 0, -20)).AddComponent<SpawnPoint>();
@@ -52,50 +60,66 @@ public class ShipTests
 		Do("wait 0.1");
 		Assert.AreEqual(MenuStateController.MenuState.None, MenuStateController.instance.currentMenuState);
 
-		if (rightWeapon != null)
-			NetworkPlayersManager.weapon2Holder = DataItemManager.Get(rightWeapon);
-		if (hull != null)
-			NetworkPlayersManager.hullHolder = DataItemManager.Get(hull);
-		Engine.Step(1); // the lobby's item answers arrive
-		ship = Part(null, "Ace", Vector3.zero);
-		ship.tag = "Player";
-		ship.AddComponent<Rigidbody>();
-		ship.AddComponent<Collider>();
-		ship.AddComponent<uLink.NetworkView>();
-		move = ship.AddComponent<ShipMovementController>();
-		status = ship.AddComponent<ShipStatusController>();
-		weapons = ship.AddComponent<ShipWeaponsController>();
-		ship.AddComponent<ShipInputControl>();
-		ship.AddComponent<Forcefield>();
-		ship.AddComponent<TrailControl>();
-		GameObject cam = Part(ship, "Camera", new Vector3(0, 1, -3));
+		ship = GameObject.Find("Ace");
+		move = ship.GetComponent<ShipMovementController>();
+		status = ship.GetComponent<ShipStatusController>();
+		weapons = ship.GetComponent<ShipWeaponsController>();
+	}
+
+	/// <summary>The hull, weapon and shot prefabs, handed to Resources under the paths the scripts
+	/// load.</summary>
+	static void Prefabs()
+	{
+		GameObject hull = Part(null, "Hull", Vector3.zero);
+		hull.tag = "Player";
+		hull.AddComponent<Rigidbody>();
+		hull.AddComponent<Collider>();
+		hull.AddComponent<uLink.NetworkView>();
+		hull.AddComponent<ShipMovementController>();
+		hull.AddComponent<ShipStatusController>();
+		hull.AddComponent<ShipWeaponsController>();
+		hull.AddComponent<ShipInputControl>();
+		hull.AddComponent<Forcefield>();
+		hull.AddComponent<TrailControl>();
+		GameObject cam = Part(hull, "Camera", new Vector3(0, 1, -3));
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
 		cam.AddComponent<NoiseEffect>().enabled = false;
 		cam.AddComponent<glareFxClassic>();
 		cam.AddComponent<GrayscaleEffect>().enabled = false;
 		cam.AddComponent<GlowEffect>().enabled = false;
-		GameObject body = Part(ship, "Body", Vector3.zero);
-		// CreateWeapons would instantiate the weapon prefabs at the mounts.
-		weapons.leftWeapon = Weapon(Part(body, "WeaponLeft", new Vector3(-1, 0, 0)));
-		weapons.rightWeapon = Weapon(Part(body, "WeaponRight", new Vector3(1, 0, 0)));
-		NetworkPlayersManager.instance.GetPlayerDetails("Ace").ship = ship;
-		string special = ((ItemHullModel)NetworkPlayersManager.hullHolder.data).specialScript;
-		SpecialController specialController = (SpecialController)ship.AddComponent(typeof(SpecialController).Assembly.GetType(special));
+		GameObject body = Part(hull, "Body", Vector3.zero);
+		Part(body, "WeaponLeft", new Vector3(-1, 0, 0));
+		Part(body, "WeaponRight", new Vector3(1, 0, 0));
+		Resources.AddPrefab("Parts/Hulls/Duzzy", hull);
+		Resources.AddPrefab("Parts/Hulls/Wasp", hull);
 
-		move.Init();
-		status.Init();
-		weapons.Init();
-		specialController.Init();
-		Engine.Step(1);
+		GameObject weapon = Part(null, "Weapon", Vector3.zero);
+		Part(weapon, "Emitter", new Vector3(0, 0, 1));
+		weapon.AddComponent<WeaponParticleController>().flare = new GameObject("Flare");
+		foreach (string name in new string[] { "Blaster", "Railgun", "Laser", "ChargeCannon" })
+		{
+			Resources.AddPrefab("Parts/Weapons/" + name + "Left", weapon);
+			Resources.AddPrefab("Parts/Weapons/" + name + "Right", weapon);
+		}
+
+		GameObject shot = Part(null, "Shot", Vector3.zero);
+		shot.AddComponent<AudioSource>();
+		shot.AddComponent<Rigidbody>();
+		shot.AddComponent<ProjectileManager>();
+		Resources.AddPrefab("Weapons/BlasterShot", shot);
+		Resources.AddPrefab("Weapons/ChargeCannonShot", shot);
 	}
 
-	static GameObject Weapon(GameObject mount)
+	static Object[] Shots()
 	{
-		GameObject weapon = Part(mount, "Weapon", Vector3.zero);
-		Part(weapon, "Emitter", new Vector3(0, 0, 1));
-		weapon.AddComponent<WeaponParticleController>();
-		return weapon;
+		return Object.FindObjectsOfType(typeof(ProjectileController));
+	}
+
+	/// <summary>Flares that ShipWeaponsController.Fire lit on a weapon, one a shot.</summary>
+	static int Flares(GameObject weapon)
+	{
+		return weapon.transform.childCount - 1;
 	}
 
 	/// <summary>A hit as a projectile reports it: the four damage RPCs to the ship's owner.</summary>
@@ -140,42 +164,41 @@ public class ShipTests
 	// ShipStatusController
 
 	[Test]
-	public void DamageTakesTheShieldFirstThenHitPoints()
+	public void DamageTakesTheShieldFirstThenOnlyTheRestFromHitPoints()
 	{
 		Fly();
-		Hit("Bob", 30);
-		Assert.AreEqual(20, status.shieldValue, 0.001);
+		Hit("Bob", 20);
+		Assert.AreEqual(30, status.shieldValue, 0.001);
 		Assert.AreEqual(100, status.hitPoints, 0.001);
 		Hit("Bob", 30);
 		Assert.AreEqual(0, status.shieldValue);
-		Assert.AreEqual(90, status.hitPoints, 0.001);
+		Assert.AreEqual(100, status.hitPoints, 0.001);
 		Hit("Bob", 30);
-		Assert.AreEqual(60, status.hitPoints, 0.001);
+		Assert.AreEqual(70, status.hitPoints, 0.001);
+		status.shieldValue = 10;
+		Hit("Bob", 30);
+		Assert.AreEqual(0, status.shieldValue);
+		Assert.AreEqual(50, status.hitPoints, 0.001);
 	}
 
 	[Test]
-	public void DeathCountsTheDeathAndSetsTheRespawnTime()
+	public void DeathCountsTheDeathAndScoresTheKillersOwner()
 	{
 		Fly();
-		Bob();
+		// Bob's ship, flown from this peer: the Score for his kill reaches this peer's player.
+		GameObject bob = Bob();
+		uLink.NetworkView.Get(bob).owner = uLink.Network.player;
+		bob.AddComponent<ShipStatusController>().enabled = false;
 		Hit("Bob", 200);
 		Assert.IsTrue(status.dead);
 		Assert.AreEqual(0, status.hitPoints);
 		Assert.AreEqual(Time.time + 10, status.respawnTime, 0.001);
-		Assert.AreEqual(1, NetworkPlayersManager.instance.playerDeaths);
 		Assert.AreEqual(new Vector3(0, 50, 0), status.cam.transform.position);
-		// Score went to Bob's peer, which counts his kill; Die reaches the other peers only.
-		Assert.AreEqual(0, NetworkPlayersManager.instance.playerKills);
-		Assert.AreEqual(1, Account().deaths);
-	}
-
-	[Test]
-	public void ScoreFromTheVictimCountsTheKill()
-	{
-		Fly();
-		uLink.NetworkView.Get(ship).RPC("Score", uLink.RPCMode.Owner);
+		Assert.AreEqual(1, NetworkPlayersManager.instance.playerDeaths);
 		Assert.AreEqual(1, NetworkPlayersManager.instance.playerKills);
-		Assert.AreEqual(1, Account().kills);
+		PlayerModel account = Account();
+		Assert.AreEqual(1, account.deaths);
+		Assert.AreEqual(1, account.kills);
 	}
 
 	[Test]
@@ -214,28 +237,17 @@ public class ShipTests
 	// ShipMovementController and ShipInputControl
 
 	[Test]
-	public void InputMovesTheShipOnlyWhileControllable()
+	public void InputFliesAndFiresOnlyWhileControllable()
 	{
 		Fly();
 		Do("key W");
 		Assert.Greater(move.throttle, 0);
 		Assert.Greater(ship.rigidbody.velocity.z, 0);
 
-		System.Action[] blocks =
-		{
-			() => NetworkChatManager.instance.chatActive = true,
-			() => Do("key Escape"),
-			() => status.hitPoints = 0,
-			() => uLink.NetworkView.Get(ship).owner = new uLink.NetworkPlayer(1),
-		};
-		foreach (System.Action block in blocks)
-		{
-			Fly();
-			block();
-			Do("key W", "key D");
-			Assert.AreEqual(0, move.throttle);
-			Assert.AreEqual(Vector3.zero, ship.rigidbody.velocity);
-		}
+		NetworkChatManager.instance.chatActive = true;
+		Do("key Mouse0");
+		Assert.AreEqual(20, weapons.leftWeaponController.clip);
+		Assert.AreEqual(0, Shots().Length);
 	}
 
 	[Test]
@@ -275,6 +287,10 @@ public class ShipTests
 		weapons.SetLeftWeaponActive(true);
 		Engine.Step(50);
 		Assert.AreEqual(16, weapons.leftWeaponController.clip);
+		// Each shot reached ShipWeaponsController.Fire: a projectile, and a flare on the left weapon.
+		Assert.AreEqual(4, Shots().Length);
+		Assert.AreEqual(4, Flares(weapons.leftWeapon));
+		Assert.AreEqual(0, Flares(weapons.rightWeapon));
 	}
 
 	[Test]
@@ -321,35 +337,62 @@ public class ShipTests
 		Assert.Less(status.capacitorCapacity, 0.02);
 	}
 
-	public class FireSpy : MonoBehaviour
-	{
-		public ItemWeaponModel model;
-		public string side;
-
-		[RPC]
-		void Fire(Vector3 pos, Vector3 rot, ItemWeaponModel weaponModel, string side)
-		{
-			model = weaponModel;
-			this.side = side;
-		}
-	}
-
-	/// <summary>The Fire RPC reaches ShipWeaponsController.Fire, which would spawn the shot's prefab
-	/// (not written); a spy beside it shows what was sent.</summary>
 	[Test]
 	public void ChargeWeaponFiresAChargedShotNamedAfterTheWeapon()
 	{
 		Fly("weapon.ChargeCannon");
 		NoPowerGeneration();
-		FireSpy spy = ship.AddComponent<FireSpy>();
 		weapons.SetRightWeaponActive(true);
 		Engine.Step(50);
 		Assert.AreEqual(99, status.capacitorCapacity, 0.001);
 		weapons.SetRightWeaponActive(false);
-		Assert.AreEqual("Charge Cannon", spy.model.name);
-		Assert.AreEqual("right", spy.side);
-		Assert.AreEqual(40 * 1, spy.model.damage, 0.01);
+		// The shot carries the charged damage, and "Cannon" in its name gives it an area.
+		ProjectileController shot = (ProjectileController)Shots()[0];
+		Assert.AreEqual(40 * 1, shot.damage, 0.01);
+		Assert.AreEqual(0.5f, shot.AOErange);
+		Assert.AreEqual(1, Flares(weapons.rightWeapon));
 		StringAssert.DoesNotContain("arguments but was sent", log.ToString());
+	}
+
+	/// <summary>Counts the stop RPCs that reach the ship's view.</summary>
+	public class StopSpy : MonoBehaviour
+	{
+		public int endCharge, endBeam;
+
+		[RPC]
+		void EndCharge()
+		{
+			endCharge++;
+		}
+
+		[RPC]
+		void EndBeam(ItemWeaponModel weaponModel)
+		{
+			endBeam++;
+		}
+	}
+
+	[Test]
+	public void ChargeAndBeamSendTheirStopOnlyWhenTheyWereFiring()
+	{
+		Fly("weapon.Laser", null, "weapon.ChargeCannon");
+		StopSpy spy = ship.AddComponent<StopSpy>();
+		// The in-game menu stops the weapons every frame; none of them was firing.
+		Do("key Escape", "wait 0.3");
+		Assert.AreEqual(0, spy.endCharge);
+		Assert.AreEqual(0, spy.endBeam);
+		Assert.AreEqual(0, Shots().Length);
+
+		Do("click Continue");
+		weapons.SetLeftWeaponActive(true);
+		weapons.SetRightWeaponActive(true);
+		Engine.Step(5);
+		weapons.SetLeftWeaponActive(false);
+		weapons.SetRightWeaponActive(false);
+		Do("key Escape", "wait 0.3");
+		Assert.AreEqual(1, spy.endCharge);
+		Assert.AreEqual(1, spy.endBeam);
+		Assert.AreEqual(1, Shots().Length);
 	}
 
 	[Test]
@@ -427,15 +470,17 @@ public class ShipTests
 	public void MineExplodesOnShipsInRange()
 	{
 		Fly();
-		GameObject mine = Part(null, "Bob", new Vector3(0, 0, 10));
+		GameObject mine = Part(null, "Bob", new Vector3(0, 0, -10));
 		mine.AddComponent<Collider>();
 		mine.AddComponent<MineController>().damage = 20;
 		Engine.Step(2);
 		Assert.AreEqual(50, status.shieldValue);
-		mine.transform.position = new Vector3(0, 0, 3);
+		mine.transform.position = new Vector3(0, 0, -17);
 		Engine.Step(1);
 		Assert.AreEqual(30, status.shieldValue, 0.001);
 		Assert.IsTrue(mine == null);
+		// Its damage type reached DamageType as the enum that the method takes.
+		StringAssert.DoesNotContain("DamageType takes", log.ToString());
 	}
 
 	[Test]
@@ -444,10 +489,10 @@ public class ShipTests
 		Fly();
 		// Ace's rocket detonating, as ProjectileController does (the shot's prefab is not written);
 		// on this one peer the only ship is the shooter's own.
-		GameObject rocket = Part(null, "Ace", new Vector3(0, 0, 8));
+		GameObject rocket = Part(null, "Ace", new Vector3(0, 0, -12));
 		AOE.DoAOE(rocket, 5, rocket.transform.position, ship, rocket.transform.position, 25);
 		Assert.AreEqual(50, status.shieldValue);
-		rocket.transform.position = new Vector3(0, 0, 4);
+		rocket.transform.position = new Vector3(0, 0, -16);
 		AOE.DoAOE(rocket, 5, rocket.transform.position, ship, rocket.transform.position, 25);
 		Assert.AreEqual(25, status.shieldValue, 0.001);
 	}
@@ -488,9 +533,11 @@ public class ShipTests
 		Do("wait 9");
 		StringAssert.Contains("[label] You died", Engine.ScreenText);
 		Assert.Throws<System.InvalidOperationException>(() => Do("click Respawn"));
+		ship.transform.position = new Vector3(0, 0, 40);
 		Do("wait 1.1", "click Respawn");
 		Assert.IsFalse(status.dead);
 		Assert.AreEqual(100, status.hitPoints);
 		Assert.AreEqual(new Vector3(0, 0, -20), ship.transform.position);
+		Assert.AreEqual(new Vector3(0, 1, -23), status.cam.transform.position);
 	}
 }

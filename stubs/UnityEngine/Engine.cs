@@ -45,6 +45,7 @@ namespace UnityEngine
 					c.destroyed = true;
 			}
 			objects.Clear();
+			Resources.prefabs.Clear();
 			coroutines.Clear();
 			doomed.Clear();
 			arriving.Clear();
@@ -187,8 +188,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the most-derived method of that name (private and inherited count). The receiver may
-		/// take fewer parameters than sent; missing trailing ones get their default; an int reaches an enum
-		/// parameter. Exceptions are logged. True if a method was found.</summary>
+		/// take fewer parameters than sent; missing trailing ones get their default. An argument of another
+		/// type than the parameter's (an int for an enum, say) is an error, logged, as are exceptions. True
+		/// if a method was found.</summary>
 		public static bool Invoke(Component c, string method, object[] args)
 		{
 			if (!c)
@@ -204,8 +206,11 @@ namespace UnityEngine
 				object a = i < args.Length ? args[i] : null;
 				if (a == null)
 					a = t.IsValueType ? Activator.CreateInstance(t) : null;
-				else if (t.IsEnum && !t.IsInstanceOfType(a))
-					a = Enum.ToObject(t, a);
+				else if (!t.IsInstanceOfType(a))
+				{
+					Debug.Log(c.GetType() + "." + method + " takes a " + t + ", not a " + a.GetType());
+					return true;
+				}
 				call[i] = a;
 			}
 			try
@@ -215,10 +220,6 @@ namespace UnityEngine
 			catch (TargetInvocationException e)
 			{
 				Debug.Log(e.InnerException);
-			}
-			catch (ArgumentException e)
-			{
-				Debug.Log(e);
 			}
 			return true;
 		}

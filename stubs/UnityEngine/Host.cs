@@ -109,8 +109,9 @@ namespace UnityEngine
 			get { return Path.Combine(AppContext.BaseDirectory, "Data"); }
 		}
 
-		/// <summary>Loaded at the end of the frame: objects not kept by DontDestroyOnLoad are destroyed, then
-		/// OnLevelWasLoaded is sent. The level's own content is not written.</summary>
+		/// <summary>Loaded at the end of the frame: objects not kept by DontDestroyOnLoad are destroyed, what
+		/// Engine.Scenes holds for the level is built, then OnLevelWasLoaded is sent. The levels' own
+		/// content is not written.</summary>
 		public static void LoadLevel(string name)
 		{
 			Engine.levelToLoad = name;
@@ -259,9 +260,26 @@ namespace UnityEngine
 	/// <summary>The game's Resources folder without its art: the textures, skins and sounds that the scripts
 	/// load (and the lobby catalogue's tournament logos) are listed here and load as blank objects of their
 	/// kind, named by the file; prefabs are not written, so loading one gives null, as Unity does for a
-	/// missing resource.</summary>
+	/// missing resource, unless a test has handed one in (AddPrefab).</summary>
 	public static class Resources
 	{
+		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
+		/// <summary>A test's own prefab, put together as the asset would hold it, under the path the scripts
+		/// load; like an asset it leaves the scene, so only its instances run.</summary>
+		public static void AddPrefab(string path, GameObject prefab)
+		{
+			prefabs[path] = prefab;
+			Unlist(prefab);
+		}
+
+		static void Unlist(GameObject go)
+		{
+			Engine.objects.Remove(go);
+			foreach (Transform child in go.transform.children)
+				Unlist(child.gameObject);
+		}
+
 		static readonly List<string> files = new List<string> {
 			"GUI/GUI.guiskin", "GUI/GUICInput.guiskin", "GUI/BG_Overlay_left.png", "GUI/loading.png",
 			"GUI/loading_wheel.png", "GUI/logo_large.png", "GUI/NewHUD/1920/LockOn.png", "GUI/HUD/Crosshair/crosshair.png",
@@ -279,6 +297,8 @@ namespace UnityEngine
 
 		public static Object Load(string path)
 		{
+			if (prefabs.ContainsKey(path))
+				return prefabs[path];
 			string file = files.Find(f => f.Substring(0, f.LastIndexOf('.')) == path);
 			if (file == null)
 				return null;
