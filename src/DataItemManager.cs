@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 using WelteVia;
 
 /// <summary>
@@ -8,12 +7,7 @@ using WelteVia;
 /// </summary>
 public static class DataItemManager
 {
-	static Dictionary<string, DataItemHolder> holders = new Dictionary<string, DataItemHolder>();
-
-	static DataItemManager()
-	{
-		Engine.Resetting += () => holders.Clear();
-	}
+	internal static Dictionary<string, DataItemHolder> holders = new Dictionary<string, DataItemHolder>();
 
 	public static DataItemHolder Get(string key)
 	{
@@ -27,15 +21,12 @@ public static class DataItemManager
 		return holder;
 	}
 
+	/// <summary>
+	/// The lobby answers only for keys that Get asked for.
+	/// </summary>
 	public static void Recieve(string key, ItemModel item)
 	{
-		DataItemHolder holder;
-		if (!holders.TryGetValue(key, out holder))
-		{
-			holder = new DataItemHolder();
-			holders[key] = holder;
-		}
-		holder.data = item;
+		holders[key].data = item;
 	}
 
 	/// <summary>

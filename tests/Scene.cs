@@ -16,6 +16,7 @@ public static class Scene
 	{
 		Environment.SetEnvironmentVariable("GAME_PREFS", prefsFile);
 		Engine.Reset();
+		DataItemManager.holders.Clear();
 		GameObject menu = MenuScene.Build();
 		Engine.Step(5);
 		return menu;

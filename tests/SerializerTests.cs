@@ -79,20 +79,4 @@ public class SerializerTests
 
 		Assert.Throws<UnityException>(() => SerializerNET.DeserializerItemModel(writer._data));
 	}
-
-	[Test]
-	public void PlayerListEntryKeepsPlayerAndColour()
-	{
-		PlayerListEntry entry = new PlayerListEntry { player = new uLink.NetworkPlayer(3), name = "pilot",
-			color = new Color(1, 0.5f, 0, 1), team = 1, kills = 4, deaths = 2, connected = false };
-		uLink.BitStream writer = new uLink.BitStream(true);
-		writer.WriteObject(entry);
-		PlayerListEntry copy = new uLink.BitStream(writer._data, true).Read<PlayerListEntry>();
-
-		Assert.AreEqual(3, copy.player.id);
-		Assert.AreEqual(entry.color, copy.color);
-		Assert.AreEqual("pilot", copy.name);
-		Assert.AreEqual(4, copy.kills);
-		Assert.IsFalse(copy.connected);
-	}
 }

@@ -343,14 +343,9 @@ namespace UnityEngine
 			return value;
 		}
 
-		/// <summary>Shown with the selected option starred; no typed command selects one (nothing draws a
-		/// grid).</summary>
+		/// <summary>Not shown: no screen draws a grid.</summary>
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
 		{
-			string[] shownTexts = (string[])texts.Clone();
-			if (selected >= 0 && selected < texts.Length)
-				shownTexts[selected] = "*" + texts[selected] + "*";
-			Add("grid", null, null).line = "[grid] " + string.Join(" ", shownTexts);
 			return selected;
 		}
 	}

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -127,48 +126,12 @@ namespace UnityEngine
 			Engine.Out.WriteLine("open: " + url);
 		}
 
-		/// <summary>Writes a blank PNG of the screen's size times superSize.</summary>
+		/// <summary>Nothing is drawn, so the screenshot is a blank image: a 1 x 1 black PNG.</summary>
 		public static void CaptureScreenshot(string filename, int superSize)
 		{
-			int w = Screen.width * Math.Max(1, superSize), h = Screen.height * Math.Max(1, superSize);
-			MemoryStream pixels = new MemoryStream();
-			using (ZLibStream z = new ZLibStream(pixels, CompressionLevel.Fastest, true))
-			{
-				byte[] row = new byte[1 + w * 3];
-				for (int y = 0; y < h; y++)
-					z.Write(row, 0, row.Length);
-			}
-			using (BinaryWriter png = new BinaryWriter(File.Create(filename)))
-			{
-				png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-				Chunk(png, "IHDR", BigEndian(w), BigEndian(h), new byte[] { 8, 2, 0, 0, 0 });
-				Chunk(png, "IDAT", pixels.ToArray());
-				Chunk(png, "IEND");
-			}
-		}
-
-		static byte[] BigEndian(int n)
-		{
-			return new byte[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n };
-		}
-
-		static void Chunk(BinaryWriter png, string type, params byte[][] parts)
-		{
-			List<byte> data = new List<byte>();
-			foreach (char c in type)
-				data.Add((byte)c);
-			foreach (byte[] part in parts)
-				data.AddRange(part);
-			png.Write(BigEndian(data.Count - 4));
-			png.Write(data.ToArray());
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in data)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++)
-					crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-			}
-			png.Write(BigEndian((int)~crc));
+			File.WriteAllBytes(filename, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 1, 0, 0, 0, 1,
+				8, 0, 0, 0, 0, 58, 126, 155, 85, 0, 0, 0, 10, 73, 68, 65, 84, 120, 156, 99, 96, 0, 0, 0, 2, 0, 1, 72, 175, 164, 113,
+				0, 0, 0, 0, 73, 69, 78, 68, 174, 66, 96, 130 });
 		}
 	}
 

@@ -134,11 +134,6 @@ namespace UnityEngine
 			return AngleAxis(euler.y, Vector3.up) * AngleAxis(euler.x, Vector3.right) * AngleAxis(euler.z, Vector3.forward);
 		}
 
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			return Euler(new Vector3(x, y, z));
-		}
-
 		public Vector3 eulerAngles
 		{
 			get
@@ -256,13 +251,8 @@ namespace UnityEngine
 			this.r = r; this.g = g; this.b = b; this.a = a;
 		}
 
-		public Color(float r, float g, float b) : this(r, g, b, 1f)
-		{
-		}
-
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
-		public static Color white { get { return new Color(1, 1, 1, 1); } }
 
 		public override string ToString()
 		{
@@ -410,10 +400,6 @@ namespace UnityEngine
 			this.center = center;
 			extents = size * 0.5f;
 		}
-
-		public Vector3 size { get { return extents * 2f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
 	}
 
 	public struct LayerMask

@@ -7,11 +7,8 @@ namespace UnityEngine
 {
 	public enum RPCMode
 	{
-		Server,
 		Others,
-		OthersBuffered,
-		All,
-		AllBuffered
+		All
 	}
 
 	[AttributeUsage(AttributeTargets.Method)]

@@ -334,12 +334,12 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>A running coroutine: a stack of IEnumerators (nested ones run to the end first) and what
-	/// the top one waits for.</summary>
+	/// <summary>A running coroutine and what it waits for: a frame (null), WaitForSeconds or
+	/// WaitForEndOfFrame.</summary>
 	public class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		readonly IEnumerator routine;
 		internal float resumeAt;
 		internal bool atEndOfFrame;
 		internal int yieldedFrame;
@@ -348,64 +348,31 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			stack.Push(routine);
+			this.routine = routine;
 		}
 
 		/// <summary>Runs the routine to its next wait.</summary>
 		internal void MoveNext()
 		{
-			atEndOfFrame = false;
 			yieldedFrame = Engine.frameCount;
-			while (!done)
+			if (owner.Dead)
 			{
-				if (owner.Dead)
-				{
-					done = true;
-					return;
-				}
-				bool more;
-				try
-				{
-					more = stack.Peek().MoveNext();
-				}
-				catch (Exception e)
-				{
-					Debug.Log(e);
-					done = true;
-					return;
-				}
-				if (!more)
-				{
-					stack.Pop();
-					if (stack.Count == 0)
-						done = true;
-					continue;
-				}
-				object current = stack.Peek().Current;
-				if (current is IEnumerator)
-				{
-					stack.Push((IEnumerator)current);
-					continue;
-				}
-				if (current is Coroutine)
-				{
-					Coroutine other = (Coroutine)current;
-					stack.Push(WaitFor(other));
-					continue;
-				}
-				if (current is WaitForSeconds)
-					resumeAt = Time.time + ((WaitForSeconds)current).seconds;
-				else
-					resumeAt = 0;
-				atEndOfFrame = current is WaitForEndOfFrame;
+				done = true;
 				return;
 			}
-		}
-
-		static IEnumerator WaitFor(Coroutine other)
-		{
-			while (!other.done)
-				yield return null;
+			try
+			{
+				done = !routine.MoveNext();
+			}
+			catch (Exception e)
+			{
+				Debug.Log(e);
+				done = true;
+				return;
+			}
+			object current = routine.Current;
+			resumeAt = current is WaitForSeconds ? Time.time + ((WaitForSeconds)current).seconds : 0;
+			atEndOfFrame = current is WaitForEndOfFrame;
 		}
 	}
 }

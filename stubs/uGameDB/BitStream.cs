@@ -101,10 +101,8 @@ namespace uGameDB
 			Add<byte>((s, o) => s.ReadByte(), (s, v, o) => s.WriteByte((byte)v));
 			Add<bool>((s, o) => s.ReadBoolean(), (s, v, o) => s.WriteBoolean((bool)v));
 			Add<int>((s, o) => s.ReadInt32(), (s, v, o) => s.WriteInt32((int)v));
-			Add<long>((s, o) => s.ReadInt64(), (s, v, o) => s.WriteInt64((long)v));
 			Add<double>((s, o) => s.ReadDouble(), (s, v, o) => s.WriteDouble((double)v));
 			Add<string>((s, o) => s.ReadString(), (s, v, o) => s.WriteString((string)v));
-			Add<DateTime>((s, o) => s.ReadDateTime(), (s, v, o) => s.WriteDateTime((DateTime)v));
 			Add<Vector3>((s, o) => s.ReadVector3(), (s, v, o) => s.WriteVector3((Vector3)v));
 		}
 

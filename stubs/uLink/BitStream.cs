@@ -93,12 +93,7 @@ namespace uLink
 
 		static BitStreamCodec()
 		{
-			Add<byte>((s, o) => s.ReadByte(), (s, v, o) => s.WriteByte((byte)v));
-			Add<bool>((s, o) => s.ReadBoolean(), (s, v, o) => s.WriteBoolean((bool)v));
-			Add<int>((s, o) => s.ReadInt32(), (s, v, o) => s.WriteInt32((int)v));
-			Add<long>((s, o) => s.ReadInt64(), (s, v, o) => s.WriteInt64((long)v));
 			Add<float>((s, o) => s.ReadSingle(), (s, v, o) => s.WriteSingle((float)v));
-			Add<double>((s, o) => s.ReadDouble(), (s, v, o) => s.WriteDouble((double)v));
 			Add<string>((s, o) => s.ReadString(), (s, v, o) => s.WriteString((string)v));
 			Add<Vector3>((s, o) => new Vector3(s.ReadSingle(), s.ReadSingle(), s.ReadSingle()),
 				(s, v, o) => { Vector3 a = (Vector3)v; s.WriteSingle(a.x); s.WriteSingle(a.y); s.WriteSingle(a.z); });

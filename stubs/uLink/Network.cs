@@ -40,12 +40,10 @@ namespace uLink
 	public struct NetworkMessageInfo
 	{
 		public NetworkPlayer sender;
-		public NetworkView networkView;
 
-		public NetworkMessageInfo(NetworkPlayer sender, NetworkView networkView)
+		public NetworkMessageInfo(NetworkPlayer sender)
 		{
 			this.sender = sender;
-			this.networkView = networkView;
 		}
 	}
 

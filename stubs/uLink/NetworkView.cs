@@ -80,7 +80,7 @@ namespace uLink
 				{
 					call = new object[args.Length + 1];
 					args.CopyTo(call, 0);
-					call[args.Length] = new NetworkMessageInfo(Network.player, this);
+					call[args.Length] = new NetworkMessageInfo(Network.player);
 				}
 				if (parameters.Length != call.Length)
 					Debug.Log("RPC " + name + " takes " + parameters.Length + " arguments but was sent " + args.Length);
