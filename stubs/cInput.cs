@@ -87,7 +87,7 @@ public static class cInput
         if (saved != null)
             return saved.Split(',');
         string[] keys;
-        return bindings.TryGetValue(name, out keys) ? (string[])keys.Clone() : new string[] { "" };
+        return bindings.TryGetValue(name, out keys) ? keys : new string[] { "" };
     }
 
     static bool Code(string name, out KeyCode key)
@@ -129,7 +129,7 @@ public static class cInput
             }
             if (rebinding != null && Event.current.type == EventType.KeyUp)
             {
-                string[] keys = Keys(rebinding);
+                string[] keys = (string[])Keys(rebinding).Clone();
                 keys[rebindingKey] = Event.current.keyCode.ToString();
                 PlayerPrefs.SetString("cInput." + rebinding, string.Join(",", keys));
                 rebinding = null;
