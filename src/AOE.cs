@@ -5,7 +5,7 @@ public class AOE : MonoBehaviour
 {
     public static void Collide(Collider collider, GameObject owner, Vector3 point, float damage, GameObject self)
     {
-        if (owner.name.Contains(NetworkPlayersManager.playerHandle) && (collider.tag == "Player"))
+        if (owner.name == NetworkPlayersManager.playerHandle && (collider.tag == "Player"))
         {
             InGameHUD.instance.CrosshairFlash();
             uLink.NetworkView networkView = uLink.NetworkView.Get(collider.gameObject.GetComponent<ShipStatusController>());

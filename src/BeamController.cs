@@ -9,7 +9,7 @@ public class BeamController : ShotController
 
     private void Collide(Collider collider)
     {
-        if (base.owner.name.Contains(NetworkPlayersManager.playerHandle) && (collider.tag == "Player"))
+        if (base.owner.name == NetworkPlayersManager.playerHandle && (collider.tag == "Player"))
         {
             InGameHUD.instance.CrosshairFlash();
             uLink.NetworkView networkView = uLink.NetworkView.Get(collider.gameObject.GetComponent<ShipStatusController>());
@@ -28,14 +28,14 @@ public class BeamController : ShotController
         Vector3 b = ray.GetPoint(100f);
         if (Physics.Raycast(ray, out hit))
         {
-            this.line.SetPosition(0, base.transform.TransformPoint(base.gameObject.transform.localPosition));
+            this.line.SetPosition(0, base.transform.position);
             this.line.SetPosition(1, hit.point);
             base.collisionPoint = hit.point;
             this.Collide(hit.collider);
         }
         else
         {
-            this.line.SetPosition(0, base.transform.TransformPoint(base.gameObject.transform.localPosition));
+            this.line.SetPosition(0, base.transform.position);
             this.line.SetPosition(1, b);
         }
     }

@@ -455,11 +455,11 @@ public class InGameHUD : MonoBehaviour
             if (!locked)
             {
                 // Eases the marker towards the target by a framerate-scaled fraction each call; it
-                // counts as locked only once it comes within 10 units of the centre.
+                // counts as locked only once it comes within 10 units of the target.
                 lockPos.x = Mathf.Lerp(lockPos.x, targetPos.x, 1f * Time.deltaTime);
                 lockPos.y = Mathf.Lerp(lockPos.y, targetPos.y, 1f * Time.deltaTime);
 
-                if (Vector2.Distance(new Vector2(nativeWidth/2, nativeHeight/2), lockPos) < 10)
+                if (Vector2.Distance(targetPos, lockPos) < 10)
                 {
                     locked = true;
                     lockPos = targetPos;
@@ -505,6 +505,7 @@ public class InGameHUD : MonoBehaviour
 	    }
 
         Color tmpColor = GUI.color;
+        Matrix4x4 tmpMatrix = GUI.matrix;
 
         Rect location = new Rect(lockPos.x - lockOnIndicator.width/2, lockPos.y - lockOnIndicator.height/2, lockOnIndicator.width, lockOnIndicator.height);
 
@@ -521,6 +522,7 @@ public class InGameHUD : MonoBehaviour
 
 
         GUI.color = tmpColor;
+        GUI.matrix = tmpMatrix;
     }
 
     public void DrawIndicators()
@@ -533,7 +535,7 @@ public class InGameHUD : MonoBehaviour
 
             Vector3 offset = (NetworkPlayersManager.instance.networkPlayers[
                                    NetworkPlayersManager.instance.playerGUIDs[i]].ship.transform.position -
-                               gameObject.transform.position).normalized;
+                               ShipStatusController.instance.gameObject.transform.position).normalized;
 
             // Places each marker along the direction to that ship, out to about 18% of the canvas
             // size from the centre.

@@ -19,12 +19,12 @@ public class InstantController : ShotController {
 		Vector3 pointToHit = ray.GetPoint(100.0F);
 
 		if (Physics.Raycast(ray, out hit)) {
-			line.SetPosition(0, transform.TransformPoint(createLocation));
+			line.SetPosition(0, createLocation);
 			line.SetPosition(1, hit.point);
 			collisionPoint = hit.point;
 			Collide(hit.collider);
 		} else {
-			line.SetPosition(0, transform.TransformPoint(createLocation));
+			line.SetPosition(0, createLocation);
 			line.SetPosition(1, pointToHit);
 		}
 		
@@ -34,7 +34,7 @@ public class InstantController : ShotController {
 	}
 
 	private void Collide(Collider collider) {
-		if (owner.name.Contains(NetworkPlayersManager.playerHandle) && collider.tag == "Player") {
+		if (owner.name == NetworkPlayersManager.playerHandle && collider.tag == "Player") {
 			InGameHUD.instance.CrosshairFlash();
 			
 			uLink.NetworkView nv = uLink.NetworkView.Get(collider.gameObject.GetComponent<ShipStatusController>());

@@ -81,7 +81,7 @@ public class InstantWeaponController : WeaponController {
 		int amountToReload = model.clipSize - clip;
 		float powerToReload = amountToReload * model.powerConsumption;
 		
-		if (Time.time > lastReloadTime + model.clipReloadTime && clip > 0) {
+		if (Time.time > lastReloadTime + model.clipReloadTime && (clip > 0 || model.clipSize == 0)) {
 			GUILayout.Label("<color=#00ff00ff>Ready</color>", statusStyle, GUILayout.ExpandWidth(true));
 			GUIStyle ammoStyle = GUI.skin.FindStyle("WeaponAmo");
 			GUILayout.Label(clip + " / " + model.clipSize, ammoStyle, GUILayout.ExpandWidth(true));

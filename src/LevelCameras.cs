@@ -23,7 +23,8 @@ public class LevelCameras : MonoBehaviour
 	}
 	
 	void DefaultCam() {
-		cams[camIndex].SetActive(false);
+		if (cams[camIndex] != null)
+			cams[camIndex].SetActive(false);
 		camIndex = 0;
 		ShipStatusController.instance.cam.SetActive(true);
 	}

@@ -30,7 +30,7 @@ public class MissileController : MonoBehaviour {
 			}
 			
 			if (target  != null) {
-				Vector3 dif = (gameObject.transform.position - target.transform.position);
+				Vector3 dif = (target.transform.position - gameObject.transform.position);
 				Quaternion lookDir = Quaternion.LookRotation(dif);
 				float turnAmount = 1.0F;
 				gameObject.transform.rotation = Quaternion.Slerp(gameObject.transform.rotation, lookDir, turnAmount * Time.deltaTime);
@@ -58,7 +58,7 @@ public class MissileController : MonoBehaviour {
 	}
 
 	private void Collide(Collider collider) {
-		if (owner.name.Contains(NetworkPlayersManager.playerHandle) && collider.tag == "Player") {
+		if (owner.name == NetworkPlayersManager.playerHandle && collider.tag == "Player") {
 			InGameHUD.instance.CrosshairFlash();
 			
 			uLink.NetworkView nv = uLink.NetworkView.Get(collider.gameObject.GetComponent<ShipStatusController>());

@@ -34,7 +34,7 @@ public class ProjectileController : ShotController {
 	}
 
 	private void Collide(Collider collider) {
-		if (owner.name.Contains(NetworkPlayersManager.playerHandle) && collider.tag == "Player") {
+		if (owner.name == NetworkPlayersManager.playerHandle && collider.tag == "Player") {
 			InGameHUD.instance.CrosshairFlash();
 
 			uLink.NetworkView nv = uLink.NetworkView.Get(collider.gameObject.GetComponent<ShipStatusController>());

@@ -20,8 +20,8 @@ public class ProjectileManager : MonoBehaviour {
 		{
 			if (destroySound != null)
 			{
-				gameObject.audio.clip = destroySound;
-				gameObject.audio.Play();
+				// The projectile is destroyed right after this, so the sound plays from a point.
+				AudioSource.PlayClipAtPoint(destroySound, gameObject.transform.position, gameObject.audio.volume);
 			}
 		}
 

@@ -4,7 +4,7 @@ public class ShipInputControl : MonoBehaviour {
 
 	public enum ControlModes {Mode1, Mode2}
 	public ControlModes mode = ControlModes.Mode1;
-	private Vector2 cursor = new Vector2(0, 0);
+	private Vector2 cursor = new Vector2(Screen.width / 2, Screen.height / 2);
 	private Vector2 mousePos;
 
 	private bool IsControllable()

@@ -135,7 +135,7 @@ public class ShipMovementController : MonoBehaviour
 			verticleThrust = Mathf.Sign(verticalAxis) * impulseDistributionCurve.GetPoint(Mathf.Abs(verticalAxis));
 			
 			//Boost
-			if (thrustActive) 
+			if (thrustActive && ShipStatusController.instance.capacitorCapacity > engine.boostPowerConsumption * Time.deltaTime) 
 			{
 				thrust *= engine.boost;
 				horizontalThrust *= engine.boost;

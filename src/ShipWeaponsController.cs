@@ -97,7 +97,7 @@ public class ShipWeaponsController : MonoBehaviour
             {
                 if (Vector3.Distance(hit.point, ShipStatusController.instance.cam.transform.position) < 5)
                 {
-                    aimPoint = ShipStatusController.instance.cam.transform.forward * 5f;
+                    aimPoint = ShipStatusController.instance.cam.transform.position + ShipStatusController.instance.cam.transform.forward * 5f;
                 }
                 else
                 {
@@ -106,7 +106,7 @@ public class ShipWeaponsController : MonoBehaviour
             }
             else
             {
-                aimPoint = ShipStatusController.instance.cam.transform.forward * 100f;
+                aimPoint = ShipStatusController.instance.cam.transform.position + ShipStatusController.instance.cam.transform.forward * 100f;
             }
         }
     }
@@ -167,7 +167,7 @@ public class ShipWeaponsController : MonoBehaviour
             if (weaponModel.ToString() == ((GameObject)activeChannels[i]).GetComponent<BeamController>().model.ToString())
             {
                 GameObject temp = (GameObject)activeChannels[i];
-                activeChannels.Remove(activeChannels[i]);
+                activeChannels.RemoveAt(i--);
                 Destroy(temp);
             }
         }
@@ -191,7 +191,7 @@ public class ShipWeaponsController : MonoBehaviour
             if (((GameObject)activeChannels[i]).name == "Charge")
             {
                 GameObject temp = (GameObject)activeChannels[i];
-                activeChannels.Remove(activeChannels[i]);
+                activeChannels.RemoveAt(i--);
                 Destroy(temp);
             }
         }

@@ -276,6 +276,22 @@ public class ShipTests
 		Engine.Step(10);
 		Assert.AreEqual(2 * plain, ship.rigidbody.velocity.x - x, 0.0001);
 		Assert.AreEqual(capacitor - 10 * 10 * 0.02f, status.capacitorCapacity, 0.001);
+
+		// Less power than a frame of boost costs: no boost.
+		status.capacitorCapacity = 0.1f;
+		Engine.Step(1);
+		x = ship.rigidbody.velocity.x;
+		Engine.Step(10);
+		Assert.AreEqual(plain, ship.rigidbody.velocity.x - x, 0.0001);
+	}
+
+	[Test]
+	public void TheSecondControlModeTurnsNotWithoutInput()
+	{
+		Fly();
+		ship.GetComponent<ShipInputControl>().mode = ShipInputControl.ControlModes.Mode2;
+		Engine.Step(10);
+		Assert.AreEqual(Quaternion.identity, ship.transform.rotation);
 	}
 
 	// ShipWeaponsController and the weapon controllers
@@ -399,11 +415,33 @@ public class ShipTests
 	public void AimIsTheFirstThingAheadOfTheCamera()
 	{
 		Fly();
-		Assert.AreEqual(new Vector3(0, 0, 100), weapons.aimPoint);
+		// The camera sits at (0, 1, -23), looking along z.
+		Assert.AreEqual(new Vector3(0, 1, 77), weapons.aimPoint);
 		GameObject rock = Part(null, "Rock", new Vector3(0, 1, 30));
 		rock.AddComponent<Collider>();
 		Engine.Step(1);
 		Assert.AreEqual(new Vector3(0, 1, 29.5f), weapons.aimPoint);
+		// Closer than 5 units the aim stays 5 units ahead.
+		rock.transform.position = new Vector3(0, 1, -20);
+		Engine.Step(1);
+		Assert.AreEqual(new Vector3(0, 1, -18), weapons.aimPoint);
+	}
+
+	[Test]
+	public void BeamAndInstantShotLinesStartAtTheWeapon()
+	{
+		Fly("weapon.Laser", null, "weapon.Railgun");
+		foreach (string name in new string[] { "LaserShot", "RailgunShot" })
+		{
+			GameObject shot = Part(null, name, Vector3.zero);
+			shot.AddComponent<LineRenderer>();
+			Resources.AddPrefab("Weapons/" + name, shot);
+		}
+		weapons.SetLeftWeaponActive(true);
+		weapons.SetRightWeaponActive(true);
+		Engine.Step(2);
+		Assert.AreEqual(new Vector3(-1, 0, -20), ((InstantController)Object.FindObjectsOfType(typeof(InstantController))[0]).line.positions[0]);
+		Assert.AreEqual(new Vector3(1, 0, -20), ((BeamController)Object.FindObjectsOfType(typeof(BeamController))[0]).line.positions[0]);
 	}
 
 	// Specials and pickups
@@ -421,6 +459,25 @@ public class ShipTests
 		Assert.AreEqual(1, status.resource);
 		Do("wait 3", "key F", "wait 3", "key F");
 		Assert.AreEqual(0, status.resource);
+	}
+
+	[Test]
+	public void MissileTurnsTowardsTheLockedTarget()
+	{
+		Fly();
+		GameObject missile = Part(null, "Missile", Vector3.zero);
+		missile.AddComponent<AudioSource>();
+		missile.AddComponent<Rigidbody>();
+		missile.AddComponent<ProjectileManager>();
+		missile.AddComponent<MissileController>();
+		Resources.AddPrefab("Weapons/Missile", missile);
+		GameObject bob = Bob();
+		bob.transform.position = new Vector3(100, 0, -20);
+		InGameHUD.instance.target = bob;
+		InGameHUD.instance.locked = true;
+		status.AddResource(1);
+		Do("wait 3", "key F", "wait 0.5");
+		Assert.Greater(((MissileController)Object.FindObjectsOfType(typeof(MissileController))[0]).transform.forward.x, 0.1);
 	}
 
 	[Test]
@@ -522,6 +579,26 @@ public class ShipTests
 		StringAssert.Contains("[label] <color=#ff0000ff>10%</color>", Engine.ScreenText);
 		StringAssert.Contains("[label] <color=#ffff00ff>20%</color>", Engine.ScreenText);
 		StringAssert.Contains("[label] 100%", Engine.ScreenText);
+	}
+
+	[Test]
+	public void HudShowsAWeaponWithoutClipReady()
+	{
+		Fly();
+		weapons.rightWeaponModel.clipSize = 0;
+		weapons.rightWeaponController.clip = 0;
+		Engine.Step(1);
+		StringAssert.DoesNotContain("Reloading", Engine.ScreenText);
+	}
+
+	[Test]
+	public void ADestroyedLevelCameraHandsBackToTheShipsCamera()
+	{
+		Fly();
+		Object.Destroy(GameObject.Find("LevelCameras").transform.GetChild(0).gameObject);
+		Engine.Step(2);
+		StringAssert.DoesNotContain("has been destroyed", log.ToString());
+		Assert.IsTrue(status.cam.activeSelf);
 	}
 
 	[Test]

@@ -202,6 +202,8 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
+			if (destroyed)
+				throw new UnityException("The GameObject " + name + " has been destroyed but is still used");
 			activeSelf = value;
 		}
 
