@@ -45,7 +45,7 @@ public class HostPublicMatchMenu : MenuBase {
 		killsLabel = new MenuLable("Kills <b>("+kills+")</b>", rects[0]);
 		menuItems.Add(killsLabel);
 		// The slider ranges from 0 to 25, and 0 means no kill limit.
-		killsSlider = new MenuSlider(new Rect(20+buttonWidth, nativeHeight / 2 + buttonHeight, buttonWidth, buttonHeight), 0.0f, 25.0f );
+		killsSlider = new MenuSlider(rects[1], 0.0f, 25.0f );
 		killsSlider.value = kills;
 		menuItems.Add(killsSlider);
 		
@@ -89,9 +89,8 @@ public class HostPublicMatchMenu : MenuBase {
 		
 		PlayerPrefs.SetString("GameName", gamename);
 
-		// Because the value saved is int.MaxValue in that case, the slider opens at its maximum of
-		// 25 next time.
-		PlayerPrefs.SetInt("GameKills", kills);
+		// The slider's own value is saved, so no kill limit opens at 0 next time.
+		PlayerPrefs.SetInt("GameKills", (int) killsSlider.value);
 		
 		ServerDataClass data = new ServerDataClass(gamename, gameMode[0], "FakeName", "SpaceStationLevel", password);
 

@@ -20,7 +20,7 @@ public class MenuPanel : MenuItems
 
 		// Centres the panel vertically on the given rect; the height allows 20 units of padding on
 		// each row.
-		this.rectangle = new Rect(rectangle.xMin, (rectangle.yMin + rectangle.yMax ) / 2 - height * units / 2, rectangle.width, (height + 20) * units);
+		this.rectangle = new Rect(rectangle.xMin, (rectangle.yMin + rectangle.yMax ) / 2 - (height + 20) * units / 2, rectangle.width, (height + 20) * units);
 		
 		if(title != null && title.Length > 0)
 		{
@@ -32,9 +32,8 @@ public class MenuPanel : MenuItems
 	{
 		Rect[] ret = new Rect[widths.Length];
 		
-		// The x position starts at xMin and xMin is added again, so rows begin at twice the
-		// panel's left x.
-		float position = rectangle.xMin;
+		// Rows begin 20 units in from the panel's left x.
+		float position = 20;
 		yPos += 10;
 		
 		for(int i=0;i<ret.Length;i++)
@@ -47,8 +46,8 @@ public class MenuPanel : MenuItems
 
 		yPos += height;
 
-		// The panel's size is reset to the last row's width plus 20 and to the rows taken up so
-		// far.
+		// The panel's size is reset to the last row's width with 20 on each side and to the rows
+		// taken up so far.
 		rectangle = new Rect(rectangle.xMin, rectangle.yMin, position + 20, yPos);
 
 		return ret;

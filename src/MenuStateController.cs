@@ -168,7 +168,7 @@ public class MenuStateController : MonoBehaviour
     public void ChangeStateBack()
     {
         StateCleanup();
-        stateStack.Remove(stateStack[stateStack.Count - 1]);
+        stateStack.RemoveAt(stateStack.Count - 1);
         MenuState gotoState = stateStack[stateStack.Count - 1];
         StateInit(gotoState);
     }
@@ -184,12 +184,13 @@ public class MenuStateController : MonoBehaviour
 
 
     /// <summary>
-    /// ChangeState must run first: it adds the QueueObject that the next line looks up.
+    /// ChangeState must run first: it adds the QueueObject, the last one, that the next lines look up.
     /// </summary>
     public void JoinQueue(string queueFor)
     {
         ChangeState(MenuState.Queue);
-        gameObject.GetComponent<QueueObject>().queueFor = queueFor;
+        QueueObject[] queues = gameObject.GetComponents<QueueObject>();
+        queues[queues.Length - 1].queueFor = queueFor;
     }
     /// <summary>
     /// Must mirror StateInit exactly; a state missing here leaves its components alive after
@@ -252,7 +253,8 @@ public class MenuStateController : MonoBehaviour
                 Destroy(gameObject.GetComponent(typeof(TournementPage)));
                 break;
             case MenuState.Queue:
-                Destroy(gameObject.GetComponent(typeof(QueueObject)));
+                // The state's QueueObject is the last; one that JoinTournamentQueue added stays.
+                Destroy(gameObject.GetComponents<QueueObject>()[gameObject.GetComponents<QueueObject>().Length - 1]);
                 break;
             case MenuState.Lobby:
                 Destroy(gameObject.GetComponent(typeof(GameLobbyState)));

@@ -184,10 +184,11 @@ public class NetworkPlayersManager : MonoBehaviour
 				if (playerGUIDs[i].CompareTo(guid) < 0)
 				{
 					playerGUIDs.Insert(i, guid);
-					return;
+					break;
 				}
 			}
-			playerGUIDs.Add(guid);
+			if (!playerGUIDs.Contains(guid))
+				playerGUIDs.Add(guid);
 		}
 
 		if (uLink.Network.isServer)

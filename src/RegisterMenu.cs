@@ -172,8 +172,9 @@ public class RegisterMenu : MenuBase
 		}
 
 		Debug.Log(returnedHandle + " " + result);
-		// The registration is sent whatever the result was; the result is only logged.
-		uLobby.AccountManager.RegisterAccount(email.text, password.text, handle.text);
+		// The registration is sent only for an available handle.
+		if (available == 0)
+			uLobby.AccountManager.RegisterAccount(email.text, password.text, handle.text);
 	}
 
 	/// <summary>

@@ -92,13 +92,28 @@ public class AccountTests
 	}
 
 	[Test]
-	public void RegisteringAUsedEmailFails()
+	public void RegisteringAUsedEmailOrHandleFails()
 	{
 		Register("Pilot", "a@b.c", "pw");
 		Register("Other", "a@b.c", "pw2");
 		StringAssert.Contains("log: Other Available", log.ToString());
 		StringAssert.Contains("log: Failed to register account a@b.c - name already registered", log.ToString());
 		StringAssert.Contains("Confirm Password", Engine.ScreenText);
+
+		Register("Pilot", "d@e.f", "pw");
+		StringAssert.Contains("log: Pilot Duplicate", log.ToString());
+		StringAssert.DoesNotContain("d@e.f registered", log.ToString());
+		StringAssert.Contains("Confirm Password", Engine.ScreenText);
+	}
+
+	[Test]
+	public void APanelsRowsStartInsideItWhereverItIs()
+	{
+		MenuPanel panel = new MenuPanel("Panel", new Rect(100, 500, 400, 0), 40, 2);
+		Rect[] row = panel.GetNextLayoutRects(new float[] { 100, 150 }, 40);
+		Assert.AreEqual(120, row[0].x);
+		Assert.AreEqual(220, row[1].x);
+		Assert.AreEqual(100 + 20 + 250 + 20, panel.rectangle.xMax);
 	}
 
 	[Test]

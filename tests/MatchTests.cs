@@ -115,9 +115,32 @@ public class MatchTests
 	{
 		Host(0, "");
 		Assert.AreEqual(int.MaxValue, NetworkGameManager.instance.winKills);
-		Assert.AreEqual(int.MaxValue, PlayerPrefs.GetInt("GameKills", 0));
 		Do("click QuitButton", "click Public Match", "click Host Server");
 		StringAssert.Contains("[text 1] Arena", Engine.ScreenText);
+		StringAssert.Contains("[slider 1] 0.00 (0..25)", Engine.ScreenText);
+	}
+
+	/// <summary>Counts the scores that reach this peer.</summary>
+	class ScoreSpy : MonoBehaviour
+	{
+		public int scores;
+
+		[RPC]
+		void UpdateScores(string name, int kills, int deaths)
+		{
+			scores++;
+		}
+	}
+
+	[Test]
+	public void TheServerSendsAJoiningPlayerEveryScore()
+	{
+		Host(5, "");
+		ScoreSpy spy = NetworkPlayersManager.instance.gameObject.AddComponent<ScoreSpy>();
+		// Its key sorts before Ace's; the player is this peer's own, so what it is sent is seen here.
+		NetworkPlayersManager.instance.AddNewPlayer(uLink.Network.player, "Bob", "Bob", 2);
+		Assert.AreEqual(new[] { "Bob", "Ace" }, NetworkPlayersManager.instance.playerGUIDs.ToArray());
+		Assert.AreEqual(2, spy.scores);
 	}
 
 	[Test]

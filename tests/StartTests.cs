@@ -153,6 +153,10 @@ public class StartTests
 		Scene.Fresh(prefs);
 		Engine.Command("click SettingButton");
 		Engine.Command("click Audio");
+		// A screen opened again above its earlier entry: back leaves the top one.
+		MenuStateController.instance.ChangeState(MenuStateController.MenuState.Settings);
+		Engine.Command("key Escape");
+		Assert.AreEqual(MenuStateController.MenuState.AudioMenu, State);
 		Engine.Command("key Escape");
 		Assert.AreEqual(MenuStateController.MenuState.Settings, State);
 		Engine.Command("key Escape");

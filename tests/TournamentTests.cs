@@ -65,6 +65,17 @@ public class TournamentTests
 	}
 
 	[Test]
+	public void AQueueJoinedBesideATournamentQueueIsTheOneSetAndLeft()
+	{
+		MenuStateController.instance.JoinTournamentQueue("Wasp Trophy");
+		Engine.Command("click Spring Cup");
+		Engine.Command("click Join");
+		Assert.AreEqual(new[] { "Wasp Trophy", "Spring Cup" }, uLobby.LobbyServer.queues.ToArray());
+		Engine.Command("key Escape");
+		Assert.AreEqual(new[] { "Wasp Trophy" }, uLobby.LobbyServer.queues.ToArray());
+	}
+
+	[Test]
 	public void EscapeLeavesTheQueueAtTheLobby()
 	{
 		Engine.Command("click Spring Cup");
