@@ -173,8 +173,8 @@ public class MenuStateController : MonoBehaviour
         StateInit(gotoState);
     }
     /// <summary>
-    /// Adds a QueueObject without changing state, so it is not removed by StateCleanup unless the
-    /// current state is Queue.
+    /// Adds a QueueObject without changing state; StateCleanup removes only the Queue state's own,
+    /// the last one added.
     /// </summary>
     public void JoinTournamentQueue(string tournamentName)
     {
