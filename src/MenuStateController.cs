@@ -254,7 +254,8 @@ public class MenuStateController : MonoBehaviour
                 break;
             case MenuState.Queue:
                 // The state's QueueObject is the last; one that JoinTournamentQueue added stays.
-                Destroy(gameObject.GetComponents<QueueObject>()[gameObject.GetComponents<QueueObject>().Length - 1]);
+                QueueObject[] queues = gameObject.GetComponents<QueueObject>();
+                Destroy(queues[queues.Length - 1]);
                 break;
             case MenuState.Lobby:
                 Destroy(gameObject.GetComponent(typeof(GameLobbyState)));
