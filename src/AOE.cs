@@ -9,23 +9,23 @@ public class AOE : MonoBehaviour
         {
             InGameHUD.instance.CrosshairFlash();
             uLink.NetworkView networkView = uLink.NetworkView.Get(collider.gameObject.GetComponent<ShipStatusController>());
-            uLink.NetworkPlayer owner2 = networkView.owner;
-            networkView.RPC<Vector3>("DamagePoint", owner2, point);
-            networkView.RPC<ShipStatusController.TypeOfDamage>("DamageType", owner2, ShipStatusController.TypeOfDamage.Projectile);
-            networkView.RPC<string>("DamageFrom", owner2, self.name);
-            networkView.RPC<float>("DamageValue", owner2, damage);
+            uLink.NetworkPlayer ownerPlayer = networkView.owner;
+            networkView.RPC<Vector3>("DamagePoint", ownerPlayer, point);
+            networkView.RPC<ShipStatusController.TypeOfDamage>("DamageType", ownerPlayer, ShipStatusController.TypeOfDamage.Projectile);
+            networkView.RPC<string>("DamageFrom", ownerPlayer, self.name);
+            networkView.RPC<float>("DamageValue", ownerPlayer, damage);
         }
     }
 
     public static void DoAOE(GameObject self, float range, Vector3 pos, GameObject owner, Vector3 point, float damage)
     {
-        Collider[] overlapSphere = Physics.OverlapSphere(self.transform.position, range);
-        for (int i = 0; i < overlapSphere.Length; i++)
+        Collider[] colliders = Physics.OverlapSphere(self.transform.position, range);
+        for (int i = 0; i < colliders.Length; i++)
         {
             RaycastHit hit;
-            if (((overlapSphere[i].tag == "Player") && Physics.Linecast(pos, overlapSphere[i].transform.position, out hit)) && (hit.collider.tag == "Player"))
+            if (((colliders[i].tag == "Player") && Physics.Linecast(pos, colliders[i].transform.position, out hit)) && (hit.collider.tag == "Player"))
             {
-                Collide(overlapSphere[i], owner, point, damage, self);
+                Collide(colliders[i], owner, point, damage, self);
             }
         }
     }

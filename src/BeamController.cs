@@ -25,7 +25,7 @@ public class BeamController : ShotController
     {
         RaycastHit hit;
         Ray ray = new Ray(base.gameObject.transform.position, base.gameObject.transform.forward);
-        Vector3 b = ray.GetPoint(100f);
+        Vector3 pointToHit = ray.GetPoint(100f);
         if (Physics.Raycast(ray, out hit))
         {
             this.line.SetPosition(0, base.transform.position);
@@ -36,7 +36,7 @@ public class BeamController : ShotController
         else
         {
             this.line.SetPosition(0, base.transform.position);
-            this.line.SetPosition(1, b);
+            this.line.SetPosition(1, pointToHit);
         }
     }
 

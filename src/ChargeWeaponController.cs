@@ -23,10 +23,10 @@ public class ChargeWeaponController : WeaponController
         {
             Debug.Log("Stop charging");
             uLink.NetworkView.Get(ShipWeaponsController.instance).RPC("EndCharge", uLink.RPCMode.All, new object[0]);
-            float f = (1f - base.model.accuracy) * 100f;
-            float num2 = UnityEngine.Random.Range(0f, f) - (f / 2f);
-            float num3 = UnityEngine.Random.Range(0f, f) - (f / 2f);
-            Vector3 rotation = new Vector3(ShipStatusController.instance.ship.transform.rotation.eulerAngles.x + num2, ShipStatusController.instance.ship.transform.rotation.eulerAngles.y + num3, ShipStatusController.instance.ship.transform.rotation.eulerAngles.z);
+            float accuracy = (1f - base.model.accuracy) * 100f;
+            float accuracyX = UnityEngine.Random.Range(0f, accuracy) - (accuracy / 2f);
+            float accuracyY = UnityEngine.Random.Range(0f, accuracy) - (accuracy / 2f);
+            Vector3 rotation = new Vector3(ShipStatusController.instance.ship.transform.rotation.eulerAngles.x + accuracyX, ShipStatusController.instance.ship.transform.rotation.eulerAngles.y + accuracyY, ShipStatusController.instance.ship.transform.rotation.eulerAngles.z);
             WelteVia.ItemWeaponModel model = new WelteVia.ItemWeaponModel {
                 name = base.model.name,
                 projectilePrefabName = base.model.projectilePrefabName,

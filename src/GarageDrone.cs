@@ -25,16 +25,16 @@ public class GarageDrone : MonoBehaviour
             Destroy(this.rightWeapon);
         }
         ItemHullModel data = (ItemHullModel) NetworkPlayersManager.hullHolder.data;
-        ItemWeaponModel model2 = (ItemWeaponModel) NetworkPlayersManager.weapon1Holder.data;
-        ItemWeaponModel model3 = (ItemWeaponModel) NetworkPlayersManager.weapon2Holder.data;
+        ItemWeaponModel leftWeaponModel = (ItemWeaponModel) NetworkPlayersManager.weapon1Holder.data;
+        ItemWeaponModel rightWeaponModel = (ItemWeaponModel) NetworkPlayersManager.weapon2Holder.data;
         this.hullObject = Instantiate(Resources.Load("Parts/Hulls/" + data.prefabName), base.gameObject.transform.position, base.gameObject.transform.rotation) as GameObject;
         this.hullObject.audio.volume = 0f;
         this.hullObject.transform.parent = base.gameObject.transform;
-        this.leftWeapon = Instantiate(Resources.Load("Parts/Weapons/" + model2.prefabName + "Left"), Vector3.zero, Quaternion.identity) as GameObject;
+        this.leftWeapon = Instantiate(Resources.Load("Parts/Weapons/" + leftWeaponModel.prefabName + "Left"), Vector3.zero, Quaternion.identity) as GameObject;
         this.leftWeapon.transform.position = this.hullObject.transform.Find("Body/WeaponLeft").position;
         this.leftWeapon.transform.parent = this.hullObject.transform.Find("Body/WeaponLeft");
         this.leftWeapon.transform.rotation = this.hullObject.transform.Find("Body/WeaponLeft").rotation;
-        this.rightWeapon = Instantiate(Resources.Load("Parts/Weapons/" + model3.prefabName + "Right"), Vector3.zero, Quaternion.identity) as GameObject;
+        this.rightWeapon = Instantiate(Resources.Load("Parts/Weapons/" + rightWeaponModel.prefabName + "Right"), Vector3.zero, Quaternion.identity) as GameObject;
         this.rightWeapon.transform.position = this.hullObject.transform.Find("Body/WeaponRight").position;
         this.rightWeapon.transform.parent = this.hullObject.transform.Find("Body/WeaponRight");
         this.rightWeapon.transform.rotation = this.hullObject.transform.Find("Body/WeaponRight").rotation;
@@ -53,9 +53,9 @@ public class GarageDrone : MonoBehaviour
         if (((!this.loadedDrone && (NetworkPlayersManager.hullHolder != null)) && (NetworkPlayersManager.weapon1Holder != null)) && (NetworkPlayersManager.weapon2Holder != null))
         {
             ItemHullModel data = (ItemHullModel) NetworkPlayersManager.hullHolder.data;
-            ItemWeaponModel model2 = (ItemWeaponModel) NetworkPlayersManager.weapon1Holder.data;
-            ItemWeaponModel model3 = (ItemWeaponModel) NetworkPlayersManager.weapon2Holder.data;
-            if (((data != null) && (model2 != null)) && (model3 != null))
+            ItemWeaponModel leftWeaponModel = (ItemWeaponModel) NetworkPlayersManager.weapon1Holder.data;
+            ItemWeaponModel rightWeaponModel = (ItemWeaponModel) NetworkPlayersManager.weapon2Holder.data;
+            if (((data != null) && (leftWeaponModel != null)) && (rightWeaponModel != null))
             {
                 this.LoadDrone();
             }

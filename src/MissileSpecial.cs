@@ -26,19 +26,19 @@ public class MissileSpecial : SpecialController
     [RPC]
     public void SpawnSpecial(uLink.NetworkViewID ID, uLink.NetworkPlayer owner)
     {
-        GameObject obj2 = Instantiate(Resources.Load("Weapons/Missile"), base.gameObject.transform.position, base.gameObject.transform.rotation) as GameObject;
-        NetworkInterpolatedTransform transform = obj2.AddComponent<NetworkInterpolatedTransform>();
-        transform.interpolationBackTime = 0.2;
-        uLinkNetworkView view = obj2.AddComponent<uLinkNetworkView>();
+        GameObject missile = Instantiate(Resources.Load("Weapons/Missile"), base.gameObject.transform.position, base.gameObject.transform.rotation) as GameObject;
+        NetworkInterpolatedTransform interpolation = missile.AddComponent<NetworkInterpolatedTransform>();
+        interpolation.interpolationBackTime = 0.2;
+        uLinkNetworkView view = missile.AddComponent<uLinkNetworkView>();
         view.SetViewID(ID, owner);
-        view.observed = transform;
-        if (obj2.GetComponent<TrailControl>())
+        view.observed = interpolation;
+        if (missile.GetComponent<TrailControl>())
         {
-            obj2.GetComponent<TrailControl>().SetColor();
+            missile.GetComponent<TrailControl>().SetColor();
         }
-        obj2.audio.volume = MenuStateController.masterVolume * MenuStateController.effectVolume;
-        obj2.layer = 11;
-        obj2.name = base.gameObject.name;
-        obj2.SendMessage("SetOwner", base.gameObject, SendMessageOptions.DontRequireReceiver);
+        missile.audio.volume = MenuStateController.masterVolume * MenuStateController.effectVolume;
+        missile.layer = 11;
+        missile.name = base.gameObject.name;
+        missile.SendMessage("SetOwner", base.gameObject, SendMessageOptions.DontRequireReceiver);
     }
 }
