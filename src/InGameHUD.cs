@@ -539,7 +539,7 @@ public class InGameHUD : MonoBehaviour
 
             // Places each marker along the direction to that ship, out to about 18% of the canvas
             // size from the centre.
-            Vector2 offsetVect = new Vector2(offset.x*(float) nativeWidth/5.5f, offset.y*(float)nativeHeight/5.5f);
+            Vector2 offsetVect = new Vector2(offset.x*nativeWidth/5.5f, offset.y*nativeHeight/5.5f);
 
             float dist = Vector3.Distance(ShipStatusController.instance.gameObject.transform.position,
                 NetworkPlayersManager.instance.networkPlayers[

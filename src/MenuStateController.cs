@@ -178,7 +178,7 @@ public class MenuStateController : MonoBehaviour
     /// </summary>
     public void JoinTournamentQueue(string tournamentName)
     {
-        QueueObject q = gameObject.AddComponent<QueueObject>() as QueueObject;
+        QueueObject q = gameObject.AddComponent<QueueObject>();
         q.queueFor = tournamentName;
     }
 

@@ -87,10 +87,10 @@ public class NetworkGameManager : MonoBehaviour
 	Transform FreeSpawnPoint()
 	{
 		Object[] points = FindObjectsOfType(typeof(SpawnPoint));
-		foreach (Object point in points)
+		foreach (SpawnPoint point in points)
 		{
-			if (!((SpawnPoint)point).IsOccupied())
-				return ((SpawnPoint)point).transform;
+			if (!point.IsOccupied())
+				return point.transform;
 		}
 		return ((SpawnPoint)points[0]).transform;
 	}

@@ -40,19 +40,19 @@ public class ShipWeaponsController : MonoBehaviour
         switch (leftWeaponModel.weaponType)
         {
             case WelteVia.ItemWeaponModel.WeaponType.Regular:
-                leftWeaponController = leftWeapon.AddComponent<ProjectileWeaponController>() as WeaponController;
+                leftWeaponController = leftWeapon.AddComponent<ProjectileWeaponController>();
                 break;
             case WelteVia.ItemWeaponModel.WeaponType.Beam:
-                leftWeaponController = leftWeapon.AddComponent<BeamWeaponController>() as WeaponController;
+                leftWeaponController = leftWeapon.AddComponent<BeamWeaponController>();
                 break;
             case WelteVia.ItemWeaponModel.WeaponType.Charge:
-                leftWeaponController = leftWeapon.AddComponent<ChargeWeaponController>() as ChargeWeaponController;
+                leftWeaponController = leftWeapon.AddComponent<ChargeWeaponController>();
                 break;
             case WelteVia.ItemWeaponModel.WeaponType.Instant:
-                leftWeaponController = leftWeapon.AddComponent<InstantWeaponController>() as InstantWeaponController;
+                leftWeaponController = leftWeapon.AddComponent<InstantWeaponController>();
                 break;
             case WelteVia.ItemWeaponModel.WeaponType.Scatter:
-                leftWeaponController = leftWeapon.AddComponent<ProjectileWeaponController>() as WeaponController;
+                leftWeaponController = leftWeapon.AddComponent<ProjectileWeaponController>();
                 break;
         }
         leftWeaponController.side = "left";
@@ -61,19 +61,19 @@ public class ShipWeaponsController : MonoBehaviour
         switch (rightWeaponModel.weaponType)
         {
             case WelteVia.ItemWeaponModel.WeaponType.Regular:
-                rightWeaponController = rightWeapon.AddComponent<ProjectileWeaponController>() as WeaponController;
+                rightWeaponController = rightWeapon.AddComponent<ProjectileWeaponController>();
                 break;
             case WelteVia.ItemWeaponModel.WeaponType.Beam:
-                rightWeaponController = rightWeapon.AddComponent<BeamWeaponController>() as BeamWeaponController;
+                rightWeaponController = rightWeapon.AddComponent<BeamWeaponController>();
                 break;
             case WelteVia.ItemWeaponModel.WeaponType.Charge:
-                rightWeaponController = rightWeapon.AddComponent<ChargeWeaponController>() as ChargeWeaponController;
+                rightWeaponController = rightWeapon.AddComponent<ChargeWeaponController>();
                 break;
             case WelteVia.ItemWeaponModel.WeaponType.Instant:
-                rightWeaponController = rightWeapon.AddComponent<InstantWeaponController>() as InstantWeaponController;
+                rightWeaponController = rightWeapon.AddComponent<InstantWeaponController>();
                 break;
             case WelteVia.ItemWeaponModel.WeaponType.Scatter:
-                rightWeaponController = rightWeapon.AddComponent<ProjectileWeaponController>() as WeaponController;
+                rightWeaponController = rightWeapon.AddComponent<ProjectileWeaponController>();
                 break;
         }
         rightWeaponController.side = "right";
@@ -164,9 +164,9 @@ public class ShipWeaponsController : MonoBehaviour
     {
         for (int i = 0; i < activeChannels.Count; ++i)
         {
-            if (weaponModel.ToString() == ((GameObject)activeChannels[i]).GetComponent<BeamController>().model.ToString())
+            if (weaponModel.ToString() == activeChannels[i].GetComponent<BeamController>().model.ToString())
             {
-                GameObject temp = (GameObject)activeChannels[i];
+                GameObject temp = activeChannels[i];
                 activeChannels.RemoveAt(i--);
                 Destroy(temp);
             }
@@ -188,9 +188,9 @@ public class ShipWeaponsController : MonoBehaviour
     {
         for (int i = 0; i < activeChannels.Count; ++i)
         {
-            if (((GameObject)activeChannels[i]).name == "Charge")
+            if (activeChannels[i].name == "Charge")
             {
-                GameObject temp = (GameObject)activeChannels[i];
+                GameObject temp = activeChannels[i];
                 activeChannels.RemoveAt(i--);
                 Destroy(temp);
             }

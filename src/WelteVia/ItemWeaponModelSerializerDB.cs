@@ -123,7 +123,7 @@ namespace WelteVia
             model.maxCharge = (float)stream.Read<double>();
             model.clipSize = stream.ReadInt32();
             model.clipReloadTime = (float)stream.Read<double>();
-            model.projectilesPerShort = (int)stream.ReadInt32();
+            model.projectilesPerShort = stream.ReadInt32();
 
             return model;
         }

@@ -85,7 +85,7 @@ namespace WelteVia {
 			BitStreamSerializer(stream, data);
 
 			BitStream reader = new BitStream(stream._data, true);
-			TournamentModel copy = (TournamentModel) BitStreamDeserializer(reader);
+			TournamentModel copy = BitStreamDeserializer(reader);
 
 			Assert.AreEqual(copy.name, data.name);
 			Assert.AreEqual(copy.description, data.description);

@@ -266,7 +266,7 @@ namespace UnityEngine
 			if (file == null)
 				return null;
 			string extension = file.Substring(file.LastIndexOf('.'));
-			Object blank = extension == ".png" ? new Texture2D(1, 1) : extension == ".guiskin" ? new GUISkin() : (Object)new AudioClip();
+			Object blank = extension == ".png" ? new Texture2D(1, 1) : extension == ".guiskin" ? new GUISkin() : new AudioClip();
 			blank.name = Path.GetFileName(path);
 			return blank;
 		}

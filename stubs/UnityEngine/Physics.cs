@@ -167,8 +167,11 @@ namespace UnityEngine
 			get
 			{
 				foreach (Object o in Object.FindObjectsOfType(typeof(Camera)))
-					if (((Camera)o).enabled && ((Camera)o).gameObject.Active && ((Camera)o).tag == "MainCamera")
-						return (Camera)o;
+				{
+					Camera c = (Camera)o;
+					if (c.enabled && c.gameObject.Active && c.tag == "MainCamera")
+						return c;
+				}
 				return null;
 			}
 		}
