@@ -3,7 +3,7 @@ using NUnit.Framework;
 using UnityEngine;
 
 /// <summary>
-/// Issue 4: register, log in, main menu, profile and garage against the in-process lobby.
+/// Register, log in, main menu, profile and garage against the in-process lobby.
 /// </summary>
 [TestFixture]
 public class AccountTests

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using NUnit.Framework;
 using UnityEngine;
 
-/// <summary>Issue 5: hosting, browsing, loading the map, the in-game menu, scores, debrief and game lobby.</summary>
+/// <summary>Hosting, browsing, loading the map, the in-game menu, scores, debrief and game lobby.</summary>
 [TestFixture]
 public class MatchTests
 {

@@ -4,10 +4,10 @@ using UnityEngine;
 using WelteVia;
 
 /// <summary>
-/// Issue 7: ship status, movement, weapons, specials and pickups in play. The player logs in and
+/// Ship status, movement, weapons, specials and pickups in play. The player logs in and
 /// hosts; the test hands in the hull, weapon and shot prefabs, put together as the assets would hold
 /// them, and the level's objects (a level camera, a spawn point), and NetworkGameManager spawns the
-/// ship when the level arrives (gaps.md 2.6, 2.14).
+/// ship when the level arrives.
 /// Catalogue bay: hull Duzzy (100 hp, MissileSpecial), shield 50 (charge 5/s, delay 3 s, full
 /// charge costs 2), reactor 100 (generates 10/s empty .. 5/s full), engine (boost x2 for 10/s),
 /// Blaster left (4 shots/s) and Railgun right (1 shot/s), each with a clip of 20 reloading in 2 s
@@ -225,10 +225,10 @@ public class ShipTests
 		Fly();
 		status.capacitorCapacity = 0;
 		Engine.Step(1);
-		Assert.AreEqual(10 * 0.02, status.capacitorCapacity, 0.001);
+		Assert.AreEqual(10 * Engine.FrameTime, status.capacitorCapacity, 0.001);
 		status.capacitorCapacity = 80;
 		Engine.Step(1);
-		Assert.AreEqual(80 + 6 * 0.02, status.capacitorCapacity, 0.001);
+		Assert.AreEqual(80 + 6 * Engine.FrameTime, status.capacitorCapacity, 0.001);
 		status.capacitorCapacity = 99.99f;
 		Engine.Step(1);
 		Assert.AreEqual(100, status.capacitorCapacity);
@@ -275,7 +275,7 @@ public class ShipTests
 		float capacitor = status.capacitorCapacity;
 		Engine.Step(10);
 		Assert.AreEqual(2 * plain, ship.rigidbody.velocity.x - x, 0.0001);
-		Assert.AreEqual(capacitor - 10 * 10 * 0.02f, status.capacitorCapacity, 0.001);
+		Assert.AreEqual(capacitor - 10 * 10 * Engine.FrameTime, status.capacitorCapacity, 0.001);
 
 		// Less power than a frame of boost costs: no boost.
 		status.capacitorCapacity = 0.1f;

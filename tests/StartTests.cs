@@ -3,7 +3,7 @@ using NUnit.Framework;
 using UnityEngine;
 
 /// <summary>
-/// Issue 3: the program opens on its login screen; settings, exit prompt and menu navigation, run
+/// The program opens on its login screen; settings, exit prompt and menu navigation, run
 /// through the Menu scene and typed commands as the start joins them.
 /// </summary>
 [TestFixture]
@@ -73,7 +73,7 @@ public class StartTests
 		AssertShown("[toggle 1] off Realtime Reflections", "[toggle 2] on Fast Reflections", "[slider 1] 75.00 (60..90)");
 	}
 
-	/// <summary>The issue's session: a new user sets the music volume, goes back, and a second start
+	/// <summary>A new user sets the music volume, goes back, and a second start
 	/// shows and applies the saved value.</summary>
 	[Test]
 	public void AudioVolumesAreSavedAndApplied()

@@ -2,7 +2,7 @@ using NUnit.Framework;
 using UnityEngine;
 
 /// <summary>
-/// Issue 6: the Tournaments button's list, a tournament's page and its queue.
+/// The Tournaments button's list, a tournament's page and its queue.
 /// </summary>
 [TestFixture]
 public class TournamentTests
