@@ -18,7 +18,7 @@ public static class Scene
 		Engine.Reset();
 		DataItemManager.holders.Clear();
 		GameObject menu = MenuScene.Build();
-		Engine.Step(5);
+		Engine.Step(Engine.SettleFrames);
 		return menu;
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		public const float FrameTime = 0.02f;
 		/// <summary>Frames run after each command so that the screen settles.</summary>
-		const int SettleFrames = 5;
+		internal const int SettleFrames = 5;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
